@@ -1,7 +1,7 @@
-using ZoomLa.BLL;
-using ZoomLa.Common;
-using ZoomLa.Components;
-using ZoomLa.Model;
+using EvreTix.BLL;
+using EvreTix.Common;
+using EvreTix.Components;
+using EvreTix.Model;
 using System;
 using System.Data;
 using System.Web;

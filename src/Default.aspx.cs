@@ -44,6 +44,7 @@ public partial class weibo_Default : CompressViewState
         }
         if (bll.CheckLogin())
         {
+            userInfo = bll.GetLogin();
             //判断是否开通微博
             if (bmicrob.GetSelectUserid(userInfo.UserID)==null || bmicrob.GetSelectUserid(userInfo.UserID).id <= 0)
             {

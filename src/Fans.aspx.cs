@@ -6,10 +6,10 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using ZoomLa.BLL;
-using ZoomLa.Model;
-using ZoomLa.Components;
-using ZoomLa.Common;
+using EvreTix.BLL;
+using EvreTix.Model;
+using EvreTix.Components;
+using EvreTix.Common;
 using System.Collections.Generic;
 
 public partial class t_Fans : System.Web.UI.Page

@@ -247,7 +247,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
 
             DataTable dt = buserfriend.GetGroup(uid);
 
-            if (dt != null && dt.Rows.Count > 0)
+            if (dt != null && dt.Rows.Count == 0)
             {
                 EvreTix.Model.M_UserFriendGroup userFriendGroupInfo1 = new EvreTix.Model.M_UserFriendGroup();
                 userFriendGroupInfo1.UserID = uid;
@@ -264,7 +264,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
 
             DataTable dt2 = buserfriend.GetGroup(userid);
 
-            if (dt2 != null && dt2.Rows.Count > 0)
+            if (dt2 != null && dt2.Rows.Count == 0)
             {
                 EvreTix.Model.M_UserFriendGroup userFriendGroupInfo1 = new EvreTix.Model.M_UserFriendGroup();
                 userFriendGroupInfo1.UserID = userid;

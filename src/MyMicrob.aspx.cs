@@ -6,10 +6,10 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ZoomLa.Common;
-using ZoomLa.Components;
-using ZoomLa.Model;
-using ZoomLa.BLL;
+using EvreTix.Common;
+using EvreTix.Components;
+using EvreTix.Model;
+using EvreTix.BLL;
 using System.Text.RegularExpressions;
 using System.Data.SqlClient;
 using System.Collections.Generic;
@@ -311,7 +311,7 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
     /// <returns></returns>
     protected string GetTime(string times)
     {
-        DateTime Created = ZoomLa.Common.DataConverter.CDate(times);
+        DateTime Created = EvreTix.Common.DataConverter.CDate(times);
         string dateDiff = null;
         TimeSpan TS = new TimeSpan(Created.Ticks);
         TimeSpan NewTime = new TimeSpan(DateTime.Now.Ticks);

@@ -4,12 +4,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data;
-using ZoomLa.BLL;
-using ZoomLa.Common;
-using ZoomLa.Model;
-using ZoomLa.SQLDAL;
+using EvreTix.BLL;
+using EvreTix.Common;
+using EvreTix.Model;
 using System.Text.RegularExpressions;
-using ZoomLa.Components;
+using EvreTix.Components;
 public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHandler
 {
     protected HtmlGenericControl txtContent;
@@ -389,7 +388,7 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
                         else//否则添加一个新的话的题存将话题对应的ID
                         {
                             M_MbTheme minfo = new M_MbTheme();
-                            minfo.ThemeCon =ZoomLa.Common.BaseClass.CheckInjection(arr[i].Trim());
+                            minfo.ThemeCon =EvreTix.Common.BaseClass.CheckInjection(arr[i].Trim());
                             minfo.Attention = 0;
                             minfo.ClassId = 0;
                             minfo.Creater = ull.GetLogin().UserID;

@@ -6,9 +6,9 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ZoomLa.Common;
-using ZoomLa.Model;
-using ZoomLa.BLL;
+using EvreTix.Common;
+using EvreTix.Model;
+using EvreTix.BLL;
 using System.Text.RegularExpressions;
 
 public partial class Microb_info_Letter : System.Web.UI.Page
@@ -27,7 +27,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
         hfAtt.Text = "<a href='/t/Attation.aspx?Type=0&uid=" + microb.UserId + "' >关注</a>";
         liHfFans.Text = "<a href='/t/Attation.aspx?Type=1&uid=" + microb.UserId + "' > 粉丝</a>";
         liMicb.Text = "<a href='/t/userinfo/info_MyWeibo.aspx?uid=" + microb.UserId + "'>微薄</a>";
-        liSite.Text = "<a href='" + ZoomLa.Components.SiteConfig.SiteInfo.SiteUrl + "'>" + ZoomLa.Components.SiteConfig.SiteInfo.SiteName + "首页</a>";
+        liSite.Text = "<a href='" + EvreTix.Components.SiteConfig.SiteInfo.SiteUrl + "'>" + EvreTix.Components.SiteConfig.SiteInfo.SiteName + "首页</a>";
 
         if (!ull.CheckLogin())
         {
@@ -37,7 +37,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
         {
             BindPeo();
 
-            ZoomLa.Model.M_UserInfo Uinfo = ull.GetLogin();
+            EvreTix.Model.M_UserInfo Uinfo = ull.GetLogin();
             //如果发微博的人没有发过微博.直接授权他发微博
             if (mll.GetSelectUserid(Uinfo.UserID) == null || mll.GetSelectUserid(Uinfo.UserID).id <= 0)
             {
@@ -47,7 +47,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
                 microb.Keywords = "";
                 microb.MbAdd = "";
                 microb.MbContent = "";
-                microb.Mbtitle = Uinfo.UserName + "正在使用" + ZoomLa.Components.SiteConfig.SiteInfo.SiteName + "微博";
+                microb.Mbtitle = Uinfo.UserName + "正在使用" + EvreTix.Components.SiteConfig.SiteInfo.SiteName + "微博";
                 microb.Record = "";
                 microb.Description = "";
                 microb.Attention = 0;
@@ -201,7 +201,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     {
         int currPage = DataConverter.CLng(Request.QueryString["CurrPage"]);
         PagedDataSource pdsContents = new PagedDataSource();
-        ZoomLa.Model.M_UserInfo Uinfo = ull.GetLogin();
+        EvreTix.Model.M_UserInfo Uinfo = ull.GetLogin();
         int type = DataConverter.CLng(Request.QueryString["Type"]);
         DataTable dtContents = new DataTable();
         if (type == 0)
@@ -302,7 +302,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     //取最新微博
     public string GetLastMob(string userid)
     {
-        ZoomLa.Model.M_Mbtopic dtmb = tll.GetSelect_userid(DataConverter.CLng(userid));
+        EvreTix.Model.M_Mbtopic dtmb = tll.GetSelect_userid(DataConverter.CLng(userid));
         string strc = "";
         if (dtmb != null && dtmb.id > 0)
         {
@@ -323,7 +323,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     }
     public string GetUserinfo(string MbID, string inputer, string topictype, string ForwardTID)
     {
-        ZoomLa.Model.M_UserInfo Uinfo = ull.GetUserByUserID(DataConverter.CLng(MbID));
+        EvreTix.Model.M_UserInfo Uinfo = ull.GetUserByUserID(DataConverter.CLng(MbID));
         string UserName = HttpUtility.HtmlEncode(Uinfo == null ? MbID : Uinfo.UserName);
         string inputerText = HttpUtility.HtmlEncode(inputer);
         if (topictype == "3")
@@ -341,7 +341,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
             }
             else
             {
-                ZoomLa.Model.M_UserInfo UserBase = ull.GetUserByName(inputer);
+                EvreTix.Model.M_UserInfo UserBase = ull.GetUserByName(inputer);
                 if (UserBase != null && UserBase.UserID > 0)
                 {
                     if (DataConverter.CLng(ForwardTID) > 0)
@@ -365,7 +365,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     }
     protected string GetTime(string times)
     {
-        DateTime MostDate = ZoomLa.Common.DataConverter.CDate(times);
+        DateTime MostDate = EvreTix.Common.DataConverter.CDate(times);
         string dateDiff = null;
         TimeSpan ts1 = new TimeSpan(MostDate.Ticks);
         TimeSpan ts2 = new TimeSpan(DateTime.Now.Ticks);
@@ -438,10 +438,10 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     }
     public string GetBord(string forwordID)
     {
-        ZoomLa.Model.M_Mbtopic toipc = tll.GetSelect(DataConverter.CLng(forwordID));
+        EvreTix.Model.M_Mbtopic toipc = tll.GetSelect(DataConverter.CLng(forwordID));
         if (toipc != null && toipc.id > 0)
         {
-            ZoomLa.Model.M_UserInfo Uinfo = ull.GetUserByUserID(toipc.MbID);
+            EvreTix.Model.M_UserInfo Uinfo = ull.GetUserByUserID(toipc.MbID);
             string UserName = HttpUtility.HtmlEncode(Uinfo != null ? Uinfo.UserName : toipc.MbID.ToString());
             return "<div style=\"border:1px solid #999;margin-left:5px;width:90%; padding:5px;\"><a href=\"/t/UserInfo/info_MyWeibo.aspx?uid=" + toipc.MbID + "\">" + UserName + "</a>：&nbsp;&nbsp;" + toipc.Content + "</div>";
         }
@@ -474,8 +474,8 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     {
         if (ull.CheckLogin())
         {
-            ZoomLa.Model.M_UserInfo Uinfo = ull.GetLogin();
-            ZoomLa.Model.M_UserFriendTable userF = buserfriend.GetUserFriendByUserIDAndFriendID(Uinfo.UserID, DataConverter.CLng(userid));
+            EvreTix.Model.M_UserInfo Uinfo = ull.GetLogin();
+            EvreTix.Model.M_UserFriendTable userF = buserfriend.GetUserFriendByUserIDAndFriendID(Uinfo.UserID, DataConverter.CLng(userid));
             if (userF != null && userF.ID > 0)
             {
                 return "<a href='javascript:void(0)'  onclick='Attionss(1," + userid + ",2," + Uinfo.UserID + ")'>取消关注</a>";
@@ -502,7 +502,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
                 {
                     if (!string.IsNullOrEmpty(result[i]))
                     {
-                        s += "<span class='lables'><a href='../Search.aspx?key=" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(result[i])) + "&Types=lab&type=2'>" + HttpUtility.HtmlEncode(result[i]) + "</a>&nbsp;&nbsp;&nbsp;&nbsp;</span>";
+                        s += "<span class='lables'><a href='Search.aspx?key=" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(result[i])) + "&Types=lab&type=2'>" + HttpUtility.HtmlEncode(result[i]) + "</a>&nbsp;&nbsp;&nbsp;&nbsp;</span>";
                     }
                 }
             }

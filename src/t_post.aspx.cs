@@ -4,12 +4,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data;
-using ZoomLa.BLL;
-using ZoomLa.Model;
-using ZoomLa.SQLDAL;
-using ZoomLa.BLL.Helper;
-using ZoomLa.Common;
-using ZoomLa.Components;
+using EvreTix.BLL;
+using EvreTix.Model;
+using EvreTix.Common;
 public class t_post : System.Web.UI.Page
 {
     protected HtmlHead Head1;

@@ -1,0 +1,26 @@
+public partial class Microb_MyMicrob
+{
+    protected global::System.Web.UI.WebControls.Literal liSite;
+    protected global::System.Web.UI.WebControls.Literal logtxt;
+    protected global::System.Web.UI.WebControls.TextBox sear_input;
+    protected global::System.Web.UI.WebControls.ImageButton ibSearch;
+    protected global::System.Web.UI.WebControls.Image userface;
+    protected global::System.Web.UI.WebControls.Literal lblName;
+    protected global::System.Web.UI.WebControls.Literal lblAddress;
+    protected global::System.Web.UI.WebControls.Literal hfAtt;
+    protected global::System.Web.UI.WebControls.Literal Attention;
+    protected global::System.Web.UI.WebControls.Literal liHfFans;
+    protected global::System.Web.UI.WebControls.Literal Fans;
+    protected global::System.Web.UI.WebControls.Literal liMicb;
+    protected global::System.Web.UI.WebControls.Literal Allnum;
+    protected global::System.Web.UI.WebControls.TextBox txt_Content;
+    protected global::System.Web.UI.WebControls.Button Button1;
+    protected global::System.Web.UI.HtmlControls.HtmlInputText top_s_input;
+    protected global::System.Web.UI.WebControls.ImageButton sear;
+    protected global::System.Web.UI.WebControls.Repeater Repeater1;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl PageList;
+    protected global::System.Web.UI.WebControls.Repeater repeateTheme;
+    protected global::System.Web.UI.WebControls.Repeater Repeater2;
+    protected global::System.Web.UI.WebControls.Repeater Repeater3;
+    protected global::System.Web.UI.WebControls.Repeater repTheme;
+}
