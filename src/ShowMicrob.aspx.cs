@@ -111,7 +111,7 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
                     EvreTix.Model.M_Uinfo userBase = this.ull.GetUserBaseByuserid(uinfo.UserID);
                     this.Image1.ImageUrl = userBase.UserFace;
                 }
-                this.bTopic.Text = this.ShowIco(microBlog.Content);
+                this.bTopic.Text = this.ShowIco(microBlog.id.ToString());
                 this.liSendto.Text = microBlog.Sendto.ToString();
                 this.BindMyMicrob();
                 string view = "";
