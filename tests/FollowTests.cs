@@ -35,6 +35,7 @@ namespace Microblog.Tests
             Assert.Contains(alice, bb.Get($"Attation.aspx?Type=1&uid={b}"));
             Assert.Contains($"<a href=\"Attation.aspx?Type=1\">新粉丝 0</a>", bb.Get("Content.aspx"));
             Assert.Contains($"Attionss(1,{b},2,{a})", ab.Get("Fans.aspx"));
+            site.Sql($"UPDATE Microb SET Fans=999 WHERE UserId={a}");
             Assert.Contains($"Attionss(0,{a},2,{b})", bb.Get("Fans.aspx"));
         }
 
