@@ -145,7 +145,7 @@ public partial class t_Comment : System.Web.UI.Page
 
             if (pds.CurrentPageIndex > 0)
             {
-                PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist' style='width:65px'><a href='ShowMicrob.aspx?CurrPage="
+                PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist' style='width:65px'><a href='Comment.aspx?CurrPage="
                     + pds.CurrentPageIndex + "&id=" + id + "' >上一页</a></div>";
             }
             if (pds.CurrentPageIndex < 5 || pds.PageCount <= 10)
@@ -156,12 +156,12 @@ public partial class t_Comment : System.Web.UI.Page
                     {
                         if (i == (pds.CurrentPageIndex + 1))
                         {
-                            PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelistCurr'><a href='ShowMicrob.aspx?CurrPage="
+                            PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelistCurr'><a href='Comment.aspx?CurrPage="
                                 + i.ToString() + "&id=" + id + "' >" + i.ToString() + "</a></div>";
                         }
                         else
                         {
-                            PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist'><a href='ShowMicrob.aspx?CurrPage="
+                            PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist'><a href='Comment.aspx?CurrPage="
                                 + i.ToString() + "&id=" + id + "' >" + i.ToString() + "</a></div>";
                         }
                     }
@@ -169,7 +169,7 @@ public partial class t_Comment : System.Web.UI.Page
             }
             else
             {
-                PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist'><a href='ShowMicrob.aspx?CurrPage=1&&id=" + id + "' >1</a></div>";
+                PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist'><a href='Comment.aspx?CurrPage=1&&id=" + id + "' >1</a></div>";
                 PageList.InnerHtml = PageList.InnerHtml + "<div class='pagesh'>...</div>";
                 for (int i = pds.CurrentPageIndex - 3; i <= pds.CurrentPageIndex + 6; i++)
                 {
@@ -177,12 +177,12 @@ public partial class t_Comment : System.Web.UI.Page
                     {
                         if (i == (pds.CurrentPageIndex + 1))
                         {
-                            PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelistCurr'><a href='ShowMicrob.aspx?CurrPage="
+                            PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelistCurr'><a href='Comment.aspx?CurrPage="
                                 + i.ToString() + "&id=" + id + "' >" + i.ToString() + "</a></div>";
                         }
                         else
                         {
-                            PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist'><a href='ShowMicrob.aspx?CurrPage="
+                            PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist'><a href='Comment.aspx?CurrPage="
                                 + i.ToString() + "&id=" + id + "' >" + i.ToString() + "</a></div>";
                         }
                     }
@@ -193,7 +193,7 @@ public partial class t_Comment : System.Web.UI.Page
 
             if (pds.CurrentPageIndex != pds.PageCount - 1)
             {
-                PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist' style='width:65px'><a href='ShowMicrob.aspx?CurrPage="
+                PageList.InnerHtml = PageList.InnerHtml + "<div class='pagelist' style='width:65px'><a href='Comment.aspx?CurrPage="
                                 + (pds.CurrentPageIndex + 2).ToString() + "&id=" + id + "' >下一页</a></div>";
             }
 

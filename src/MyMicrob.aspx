@@ -29,7 +29,7 @@
 </div>
 <div>
 <input type="text" id="top_s_input" runat="server" /><asp:ImageButton ID="sear" runat="server" AlternateText="搜索" OnClick="sear_Click" />
-<a href="MyMicrob.aspx">全部</a> <a href="MyMicrob.aspx?Type=1">原创</a> <a href="MyMicrob.aspx?Type=2">图片</a> <a href="MyMicrob.aspx?Type=3">视频</a> <a href="MyMicrob.aspx?Type=4">音乐</a> <a href="MyMicrob.aspx?users=1">我关注的人</a>
+<a href="MyMicrob.aspx">全部</a> <a href="MyMicrob.aspx?Type=1">原创</a> <a href="MyMicrob.aspx?Type=2">转发</a> <a href="MyMicrob.aspx?Type=3">图片</a> <a href="MyMicrob.aspx?users=1">我关注的人</a>
 </div>
 <ul>
 <asp:Repeater ID="Repeater1" runat="server">

@@ -34,7 +34,7 @@
 <div class="item">
 <img src="<%# GetUserFace(Eval("Inputer").ToString()) %>" alt="" />
 <%# GetUserinfo(Eval("MbID").ToString(), Eval("Inputer").ToString(), Eval("TopicType").ToString()) %>：<%# ShowIco(Eval("id").ToString()) %>
-<%# GetBroads(Eval("id").ToString()) %>
+<div><%# GetBroads(Eval("id").ToString()) %></div>
 <div><%# GetTime(Eval("CreateTime").ToString()) %> <%# GetTypes(Eval("TopicType").ToString()) %> <%# GetLink(Eval("MbID").ToString(), Eval("id").ToString()) %></div>
 </div>
 </ItemTemplate>

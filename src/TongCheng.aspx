@@ -35,7 +35,7 @@
 <div class="item">
 <img src="<%# GetUserFace(Eval("Inputer").ToString()) %>" alt="" />
 <%# Server.HtmlEncode(Eval("Inputer").ToString()) %>：<%# ShowIco(Eval("id").ToString()) %>
-<%# GetBroads(Eval("id").ToString()) %>
+<div><%# GetBroads(Eval("id").ToString()) %></div>
 <div><%# GetTime(Eval("CreateTime").ToString()) %> <%# GetLink(Eval("MbID").ToString(), Eval("id").ToString()) %></div>
 </div>
 </ItemTemplate>

@@ -60,6 +60,7 @@ namespace Microblog.Tests
             string bobs = site.Sql($"SELECT max(ID) FROM MbComment WHERE UserId={site.UserId(bob)}");
             Assert.Contains($"Delping({mine})", a.Html);
             Assert.DoesNotContain($"Delping({bobs})", a.Html);
+            Assert.Contains($"Comment.aspx?CurrPage=2&id={post}", a.Html);
             a.Get($"Comment.aspx?id={post}&CurrPage=2");
             Assert.Single(Regex.Matches(a.Html, "第\\d条"));
 

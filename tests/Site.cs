@@ -78,12 +78,16 @@ namespace Microblog.Tests
 
         public string Sql(string sql)
         {
-            Process p = Process.Start(new ProcessStartInfo("sqlite3", $"\"{Path.Combine(Root, "App_Data", "microblog.db")}\" \"{sql.Replace("\"", "\\\"")}\"")
+            ProcessStartInfo start = new ProcessStartInfo("sqlite3") { RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (string arg in new[] { "-cmd", ".timeout 10000", Path.Combine(Root, "App_Data", "microblog.db"), sql })
             {
-                RedirectStandardOutput = true,
-            });
+                start.ArgumentList.Add(arg);
+            }
+            Process p = Process.Start(start);
             string output = p.StandardOutput.ReadToEnd().Trim();
+            string error = p.StandardError.ReadToEnd();
             p.WaitForExit();
+            Assert.True(p.ExitCode == 0, error);
             return output;
         }
 
