@@ -16,11 +16,6 @@ namespace Microblog.Tests
             this.site = site;
         }
 
-        private static void PostOnHome(Browser browser, string text, string video = "", string music = "")
-        {
-            browser.Get("Content.aspx");
-            browser.Post("Content.aspx", new Dictionary<string, string> { ["txt_Content"] = text, ["txtvidio"] = video, ["txtmusic"] = music, ["Button1"] = "发布" });
-        }
 
         private string LastPost(string name) => site.Sql($"SELECT max(id) FROM Mbtopic WHERE Inputer='{name}'");
 
@@ -30,9 +25,9 @@ namespace Microblog.Tests
             string alice = site.AddUser("alice"), bob = site.AddUser("bob");
             Browser browser = new Browser(site);
             browser.Login(alice);
-            PostOnHome(browser, $"#晴天{alice}# 今天真好 @{bob} 你好");
+            browser.PostOnHome($"#晴天{alice}# 今天真好 @{bob} 你好");
             Assert.Equal("1", site.Sql($"SELECT TopicNum FROM MbTheme WHERE ThemeCon='晴天{alice}'"));
-            PostOnHome(browser, $"#晴天{alice}# 又一条");
+            browser.PostOnHome($"#晴天{alice}# 又一条");
             Assert.Equal("2", site.Sql($"SELECT TopicNum FROM MbTheme WHERE ThemeCon='晴天{alice}'"));
             Assert.Contains($"info_MyWeibo.aspx?uid={site.UserId(bob)}>@{bob}</a>", site.Sql($"SELECT Content FROM Mbtopic WHERE Inputer='{alice}' ORDER BY id LIMIT 1"));
             Assert.True(browser.Html.IndexOf("又一条") < browser.Html.IndexOf("今天真好"));
@@ -46,11 +41,11 @@ namespace Microblog.Tests
             string name = site.AddUser("media");
             Browser browser = new Browser(site);
             browser.Login(name);
-            PostOnHome(browser, "带视频", "http://example.com/v.swf", "http://example.com/m.mp3");
+            browser.PostOnHome("带视频", "http://example.com/v.swf", "http://example.com/m.mp3");
             Assert.Contains("<EMBED class=embedCL", browser.Html);
             Assert.Contains("src=http://example.com/v.swf", browser.Html);
             Assert.Contains("<a target=\"_blank\" href=\"http://example.com/m.mp3\">", browser.Html);
-            PostOnHome(browser, "   ");
+            browser.PostOnHome("   ");
             Assert.Contains("alert('请输入发表内容！')", browser.Html);
             Assert.Equal("1", site.Sql($"SELECT COUNT(*) FROM Mbtopic WHERE Inputer='{name}'"));
         }
@@ -81,7 +76,7 @@ namespace Microblog.Tests
             string alice = site.AddUser("alice"), bob = site.AddUser("bob");
             Browser b = new Browser(site);
             b.Login(bob);
-            PostOnHome(b, "bob 的原创");
+            b.PostOnHome("bob 的原创");
             string original = LastPost(bob);
             Browser a = new Browser(site);
             a.Login(alice);
@@ -105,7 +100,7 @@ namespace Microblog.Tests
             string alice = site.AddUser("alice"), bob = site.AddUser("bob");
             Browser b = new Browser(site);
             b.Login(bob);
-            PostOnHome(b, "请评论");
+            b.PostOnHome("请评论");
             string post = LastPost(bob);
             Browser a = new Browser(site);
             a.Login(alice);
@@ -123,7 +118,7 @@ namespace Microblog.Tests
             Assert.Equal("1", browser.Ajax("menu=login"));
             browser.Login(name);
             Assert.Equal("0", browser.Ajax("menu=login"));
-            PostOnHome(browser, "收藏我");
+            browser.PostOnHome("收藏我");
             string post = LastPost(name);
             Assert.Equal("true", browser.Ajax($"oper=fav&id={post}"));
             Assert.Equal("true", browser.Ajax($"oper=Delfav&id={post}"));

@@ -16,8 +16,6 @@ namespace Microblog.Tests
             this.site = site;
         }
 
-        private static void Say(Browser who, string text) => Assert.Equal("true", who.Ajax("oper=dial&type=0&content=" + System.Uri.EscapeDataString(text)));
-
         [Fact]
         public void MyMicrobShowsMineAndFollowedNarrowedByKey()
         {
@@ -26,8 +24,8 @@ namespace Microblog.Tests
             a.Login(alice);
             b.Login(bob);
             a.Ajax($"oper=friend&type=0&userid={site.UserId(bob)}&grounp=2&uid={site.UserId(alice)}");
-            Say(a, "爱丽丝的第一条微博内容");
-            Say(b, "鲍勃的第一条微博内容");
+            a.Say("爱丽丝的第一条微博内容");
+            b.Say("鲍勃的第一条微博内容");
             a.Get("MyMicrob.aspx");
             Assert.True(a.Html.IndexOf("鲍勃的第一条微博内容") < a.Html.IndexOf("爱丽丝的第一条微博内容"));
             a.Get("MyMicrob.aspx?key=" + System.Uri.EscapeDataString("鲍勃"));
@@ -49,7 +47,7 @@ namespace Microblog.Tests
             Browser a = new Browser(site), b = new Browser(site);
             a.Login(alice);
             b.Login(bob);
-            Say(b, $"搜索天气{bob}的内容");
+            b.Say($"搜索天气{bob}的内容");
             site.Sql($"UPDATE Microb SET BiaoQian=',登山{bob},' WHERE UserId={site.UserId(bob)}");
             a.Get("Search.aspx?key=" + System.Uri.EscapeDataString($"天气{bob}"));
             Assert.Contains($"搜索天气{bob}的内容", a.Html);

@@ -18,7 +18,7 @@ namespace Microblog.Tests
 
         private string Publish(Browser who, string name, string text)
         {
-            Assert.Equal("true", who.Ajax("oper=dial&type=0&content=" + System.Uri.EscapeDataString(text)));
+            who.Say(text);
             return site.Sql($"SELECT max(id) FROM Mbtopic WHERE Inputer='{name}'");
         }
 

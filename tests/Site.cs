@@ -178,6 +178,20 @@ namespace Microblog.Tests
         public bool SignedIn => Cookies.GetCookies(new Uri(site.BaseUrl))["MicroLogin"] != null;
 
         /// <summary>
+        /// Posts from the home page's post box.
+        /// </summary>
+        public void PostOnHome(string text, string video = "", string music = "")
+        {
+            Get("Content.aspx");
+            Post("Content.aspx", new Dictionary<string, string> { ["txt_Content"] = text, ["txtvidio"] = video, ["txtmusic"] = music, ["Button1"] = "发布" });
+        }
+
+        /// <summary>
+        /// Publishes through the AJAX handler as the shared script does.
+        /// </summary>
+        public void Say(string text) => Assert.Equal("true", Ajax("oper=dial&type=0&content=" + Uri.EscapeDataString(text)));
+
+        /// <summary>
         /// Calls the AJAX handler as the shared script does and returns its answer.
         /// </summary>
         public string Ajax(string query) => Get("Microblog_DataCommon.aspx?" + query).Trim();

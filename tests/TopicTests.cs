@@ -16,11 +16,6 @@ namespace Microblog.Tests
             this.site = site;
         }
 
-        private static void PostOnHome(Browser browser, string text)
-        {
-            browser.Get("Content.aspx");
-            browser.Post("Content.aspx", new Dictionary<string, string> { ["txt_Content"] = text, ["Button1"] = "发布" });
-        }
 
         [Fact]
         public void TopicPageListsHotTopicsByCountWithNewestPost()
@@ -29,10 +24,10 @@ namespace Microblog.Tests
             Browser browser = new Browser(site);
             browser.Login(name);
             site.Sql("UPDATE MbTheme SET TopicNum=0");
-            PostOnHome(browser, $"#旅行{name}# 第一站");
-            PostOnHome(browser, $"#旅行{name}# 第二站");
-            PostOnHome(browser, $"#旅行{name}# 第三站");
-            PostOnHome(browser, $"#美食{name}# 好吃");
+            browser.PostOnHome($"#旅行{name}# 第一站");
+            browser.PostOnHome($"#旅行{name}# 第二站");
+            browser.PostOnHome($"#旅行{name}# 第三站");
+            browser.PostOnHome($"#美食{name}# 好吃");
             browser.Get("Topic.aspx");
             int travel = browser.Html.IndexOf($"旅行{name}"), food = browser.Html.IndexOf($"美食{name}");
             Assert.True(travel >= 0 && food > travel);
@@ -45,7 +40,7 @@ namespace Microblog.Tests
             string name = site.AddUser("themer");
             Browser browser = new Browser(site);
             browser.Login(name);
-            PostOnHome(browser, $"#专题{name}# 旧的");
+            browser.PostOnHome($"#专题{name}# 旧的");
             string id = site.Sql($"SELECT id FROM MbTheme WHERE ThemeCon='专题{name}'");
             browser.Get($"ThemeVBlog.aspx?id={id}");
             Assert.Contains("旧的", browser.Html);
