@@ -51,6 +51,16 @@ namespace Microblog.Tests
         }
 
         [Fact]
+        public void ForwardLinkKeepsQuotesOutOfItsScript()
+        {
+            string name = site.AddUser("quote");
+            Browser browser = new Browser(site);
+            browser.Login(name);
+            browser.PostOnHome("it's \"quoted\"");
+            Assert.Matches($"onclick=\"addCon\\('[^\"]*it&amp;apos;s &amp;quot;quoted&amp;quot;[^\"]*','{LastPost(name)}','','1'\\)\"", browser.Html);
+        }
+
+        [Fact]
         public void QuickPostNeedsSignInAndText()
         {
             string name = site.AddUser("quick");
