@@ -43,19 +43,21 @@ namespace EvreTix.BLL
         }
 
         /// <summary>
-        /// 当前登录的会员；未登录、Cookie 不符或帐户被锁定时为空模型
+        /// 当前登录的会员（每个请求查一次）；未登录、Cookie 不符或帐户被锁定时为空模型
         /// </summary>
         public M_UserInfo GetLogin()
         {
-            HttpCookie cookie = HttpContext.Current.Request.Cookies[CookieName];
-            if (cookie == null)
+            HttpContext context = HttpContext.Current;
+            M_UserInfo mu = context.Items[CookieName] as M_UserInfo;
+            if (mu == null)
             {
-                return new M_UserInfo();
-            }
-            M_UserInfo mu = GetUserByUserID(DataConverter.CLng(cookie["UserID"]));
-            if (mu.IsNull || mu.Status != 0 || cookie["LoginKey"] != LoginKey(mu))
-            {
-                return new M_UserInfo();
+                HttpCookie cookie = context.Request.Cookies[CookieName];
+                mu = cookie == null ? new M_UserInfo() : GetUserByUserID(DataConverter.CLng(cookie["UserID"]));
+                if (mu.IsNull || mu.Status != 0 || cookie["LoginKey"] != LoginKey(mu))
+                {
+                    mu = new M_UserInfo();
+                }
+                context.Items[CookieName] = mu;
             }
             return mu;
         }
