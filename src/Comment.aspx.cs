@@ -317,7 +317,7 @@ public partial class t_Comment : System.Web.UI.Page
 
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
 
     public string GetUserName(string userid)

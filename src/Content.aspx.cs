@@ -86,7 +86,7 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
                 }
                 logtxt.Text = honeyname + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
                 userface.ImageUrl = ui.UserFace;
-                lblAddress.Text = ui.Province + "   " + ui.County;
+                lblAddress.Text = HttpUtility.HtmlEncode(ui.Province) + "   " + HttpUtility.HtmlEncode(ui.County);
                 Fans.Text = microb.Fans.ToString();
                 Attention.Text = microb.Attention.ToString();
                 Allnum.Text = mll.Select_Unum(userInfo.UserName).ToString();
@@ -623,7 +623,7 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
     /// <param name="e"></param>
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
     #endregion
     #region 绑定单一图片

@@ -80,7 +80,7 @@ public partial class t_Fans : System.Web.UI.Page
 
             lblName.Text = LoginName;
             userface.ImageUrl = mbllu.UserFace;
-            lblAddress.Text = mbllu.Province + "   " + mbllu.County;
+            lblAddress.Text = HttpUtility.HtmlEncode(mbllu.Province) + "   " + HttpUtility.HtmlEncode(mbllu.County);
 
             int userid = userInfo.UserID;
             microb = mll.GetSelectUserid(userid);
@@ -209,7 +209,7 @@ public partial class t_Fans : System.Web.UI.Page
             }
             else
             {
-                PageList.InnerHtml += @"<div class='pagelist'><a href='Fans.aspx?CurrPage=1 &type = " + type + " &id = " + id + "' >1</a></div>"; ;
+                PageList.InnerHtml += @"<div class='pagelist'><a href='Fans.aspx?CurrPage=1&type=" + type + "&id=" + id + "' >1</a></div>"; ;
                 PageList.InnerHtml += @"<div class='pagesh'>...</div>";
                 for (int i = pds.CurrentPageIndex - 3; i <= pds.CurrentPageIndex + 6; i++)
                 {
@@ -389,7 +389,7 @@ public partial class t_Fans : System.Web.UI.Page
 
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
     public string GetCon(string id)
     {

@@ -81,7 +81,7 @@ public partial class Microb_Search : System.Web.UI.Page
                 lblName.Text = bu.UserName;
             }
             logtxt.Text = username + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";                
-            lblAddress.Text = ubase.Province + "   " + ubase.County;
+            lblAddress.Text = HttpUtility.HtmlEncode(ubase.Province) + "   " + HttpUtility.HtmlEncode(ubase.County);
             userface.ImageUrl = ubase.UserFace;
             DataTable tblGG = ull.HouseUser(7);
             if (tblGG != null)
@@ -562,11 +562,11 @@ public partial class Microb_Search : System.Web.UI.Page
 
     protected void btnsearch_Click(object sender, EventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(searchKey.Value) + "&Type=" + HttpUtility.UrlEncode(Request.QueryString["Type"]) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(searchKey.Value) + "&Type=" + HttpUtility.UrlEncode(Request.QueryString["Type"]) + "';</script>");
     }
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "&Type=" + HttpUtility.UrlEncode(Request.QueryString["Type"]) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "&Type=" + HttpUtility.UrlEncode(Request.QueryString["Type"]) + "';</script>");
 
     }
     /// <summary>

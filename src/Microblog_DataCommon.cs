@@ -42,7 +42,8 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
             int id = EvreTix.Common.DataConverter.CLng(Request.QueryString["id"]);
 
             EvreTix.Model.M_Mbtopic mmt = bmbtopic.GetSelect(id);
-            if (mmt != null && mmt.id > 0)
+            bool mine = mmt != null && mmt.id > 0 && mmt.MbID == buser.GetLogin().UserID;//只能删除自己的微博
+            if (mine)
             {
                 if (mmt.ForId > 0)
                 {
@@ -64,7 +65,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
                 }
 
             }
-            bool flag = bmbtopic.DeleteByGroupID(id);
+            bool flag = mine && bmbtopic.DeleteByGroupID(id);
             Response.Write(flag);
         }
 
@@ -142,7 +143,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
             mmc.TopicType = type;
             if (type == 1)//转发
             {
-                if (forid > 0 && forid != mmc.ForwardTID)
+                if (forid > 0 && forid != id)
                 {
                     mmc.ForId = forid;
                     int send = GetSendTo(forid);
@@ -189,7 +190,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
                 {
                     EvreTix.Model.M_MbComment mmc1 = new EvreTix.Model.M_MbComment();
                     mmc1.UserId = buser.GetLogin().UserID;
-                    mmc1.Content = content;
+                    mmc1.Content = BaseClass.Htmlcode(content);
                     mmc1.TipId = id;
                     mmc1.ToUSerid = userid;
                     mmc1.isRead = 0;
@@ -243,7 +244,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
         {
             int type = EvreTix.Common.DataConverter.CLng(Request.QueryString["type"]);
             int userid = EvreTix.Common.DataConverter.CLng(Request.QueryString["userid"]);
-            int uid = EvreTix.Common.DataConverter.CLng(Request.QueryString["uid"]);
+            int uid = buser.GetLogin().UserID;//操作人只能是当前登录用户
 
             DataTable dt = buserfriend.GetGroup(uid);
 
@@ -429,8 +430,13 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
         {
             int friId = EvreTix.Common.DataConverter.CLng(Request.QueryString["friId"]);
             int uesrid = EvreTix.Common.DataConverter.CLng(Request.QueryString["friendid"]);
-            int userid = EvreTix.Common.DataConverter.CLng(Request.QueryString["userid"]);
-
+            int userid = buser.GetLogin().UserID;//只能移除自己的粉丝
+            EvreTix.Model.M_UserFriendTable fan = buserfriend.GetUserFriendByUserIDAndFriendID(uesrid, userid);
+            if (friId <= 0 || fan.ID != friId)
+            {
+                Response.Write("-1");
+                return;
+            }
             buserfriend.DelUserFriend(friId);
             EvreTix.Model.M_Microb mmi = bmicrob.GetSelectUserid(userid);
             if (mmi != null && mmi.id > 0)
@@ -533,7 +539,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
             }
             mbc.ParentID = id;
             mbc.UserId = buser.GetLogin().UserID;
-            mbc.Content = System.Web.HttpContext.Current.Server.UrlDecode(Request.QueryString["con"]);
+            mbc.Content = BaseClass.Htmlcode(System.Web.HttpContext.Current.Server.UrlDecode(Request.QueryString["con"]));
             mbc.ComTime = System.DateTime.Now;
             mbc.isRead = 0;
             mbc.Type = 1;
@@ -546,7 +552,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
         if (Request.QueryString["oper"] != null && Request.QueryString["oper"] == "delping")
         {
             int id = EvreTix.Common.DataConverter.CLng(Request.QueryString["id"]);
-            if (bmbcomment.DeleteByGroupID(id))
+            if (bmbcomment.GetSelect(id).UserId == buser.GetLogin().UserID && bmbcomment.DeleteByGroupID(id))//只能删除自己的评论
             {
                 Response.Write("true");
             }

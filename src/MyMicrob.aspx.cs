@@ -85,7 +85,7 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
             logtxt.Text = hname + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
 
             userface.ImageUrl = mu.UserFace;
-            lblAddress.Text = mu.Province + "   " + mu.County;
+            lblAddress.Text = HttpUtility.HtmlEncode(mu.Province) + "   " + HttpUtility.HtmlEncode(mu.County);
             int userid = userInfo.UserID;
             microb = mll.GetSelectUserid(userid);
             Fans.Text = microb.Fans.ToString();
@@ -548,7 +548,7 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
     /// <param name="e"></param>
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
     #endregion
     #region 获取图片

@@ -420,7 +420,7 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
 
     protected void ibSearch_Click(object sender, System.Web.UI.ImageClickEventArgs e) {
         Response.Write(("<script>location.href=\'Search.aspx?key=" 
-                        + (Server.HtmlEncode(this.sear_input.Text) + "\';</script>")));
+                        + (Server.UrlEncode(this.sear_input.Text) + "\';</script>")));
     }
 
     protected string getnowkil() {

@@ -102,7 +102,7 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
             }
             logtxt.Text = nomal + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
             userface.ImageUrl = info.UserFace;
-            lblAddress.Text = info.Province + "   " + info.County;
+            lblAddress.Text = HttpUtility.HtmlEncode(info.Province) + "   " + HttpUtility.HtmlEncode(info.County);
             int userid = userInfo.UserID;
             microb = mll.GetSelectUserid(userid);
             Fans.Text = microb.Fans.ToString();
@@ -510,7 +510,7 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
     }
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write( "<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write( "<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
 
 

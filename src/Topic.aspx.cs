@@ -70,7 +70,7 @@ public partial class Weibo_Topic : System.Web.UI.Page
                 }
                 logtxt.Text = username + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
                 userface.ImageUrl = ubmodel.UserFace;
-                lblAddress.Text = ubmodel.Province + "   " + ubmodel.County;//省市
+                lblAddress.Text = HttpUtility.HtmlEncode(ubmodel.Province) + "   " + HttpUtility.HtmlEncode(ubmodel.County);//省市
                 #region 用户其他信息
                 int uid = userInfo.UserID;
                 microb = mll.GetSelectUserid(uid);
@@ -175,7 +175,7 @@ public partial class Weibo_Topic : System.Web.UI.Page
 
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
     /// <summary>
     /// 绑定话题图片

@@ -313,7 +313,7 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
     //站内搜索
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
     //发表
     protected void Button1_Click(object sender, EventArgs e)

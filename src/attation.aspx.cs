@@ -94,7 +94,7 @@ public partial class Microb_Attation : System.Web.UI.Page
                 this.lblName.Text = "<a href=\"UserInfo/info_Jiben.aspx\">" + titles + "</a>"; //昵称
             }
             this.userface.ImageUrl = uinfo.UserFace; //头像
-            this.lblAddress.Text = uinfo.Province + "   " + uinfo.County; //地址           
+            this.lblAddress.Text = HttpUtility.HtmlEncode(uinfo.Province) + "   " + HttpUtility.HtmlEncode(uinfo.County); //地址           
             microb = mll.GetSelectUserid(userid);
             this.ViewState["userid"] = userid;
             Fans.Text = microb.Fans.ToString();           
@@ -117,12 +117,12 @@ public partial class Microb_Attation : System.Web.UI.Page
                 if (uid == 0 || uid == mu.UserID)
                 {
                     liAttion.Text = "我的粉丝(" + microb.Fans.ToString() + ")";
+                    buserfriend.GetUpdateFanRead(microb.UserId, 1);
                 }
                 else
                 {
                     liAttion.Text = "TA的粉丝(" + microb.Fans.ToString() + ")";
                 }
-                buserfriend.GetUpdateFanRead(microb.UserId, 1);
             }
             #endregion
 
@@ -356,7 +356,7 @@ public partial class Microb_Attation : System.Web.UI.Page
     /// <param name="e"></param>
     protected void ibSearch_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
     /// <summary>
     /// 获取微博详情

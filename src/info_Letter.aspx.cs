@@ -297,7 +297,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     }
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
     //取最新微博
     public string GetLastMob(string userid)

@@ -27,9 +27,9 @@ public partial class t_pinglun : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            hfAtt.Text = "<a href='/t/Attation.aspx?Type=0&uid=" + microb.UserId + "' >关注</a>";
-            liHfFans.Text = "<a href='/t/Attation.aspx?Type=1&uid=" + microb.UserId + "' > 粉丝</a>";
-            liMicb.Text = "<a href='/t/userinfo/info_MyWeibo.aspx?uid=" + microb.UserId + "'>微薄</a>";
+            hfAtt.Text = "<a href='/t/Attation.aspx?Type=0&uid=" + ull.GetLogin().UserID + "' >关注</a>";
+            liHfFans.Text = "<a href='/t/Attation.aspx?Type=1&uid=" + ull.GetLogin().UserID + "' > 粉丝</a>";
+            liMicb.Text = "<a href='/t/userinfo/info_MyWeibo.aspx?uid=" + ull.GetLogin().UserID + "'>微薄</a>";
             if (!ull.CheckLogin())
             {
                 Response.Redirect("Default.aspx");
@@ -79,7 +79,7 @@ public partial class t_pinglun : System.Web.UI.Page
             }
             logtxt.Text = HoneyName + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
             userface.ImageUrl = hihi.UserFace;
-            lblAddress.Text = hihi.Province + "   " + hihi.County;
+            lblAddress.Text = HttpUtility.HtmlEncode(hihi.Province) + "   " + HttpUtility.HtmlEncode(hihi.County);
             int tid = userInfo.UserID;
             microb = mll.GetSelectUserid(tid);
             Fans.Text = microb.Fans.ToString();
@@ -251,7 +251,7 @@ public partial class t_pinglun : System.Web.UI.Page
     }
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Write("<script>location.href='Search.aspx?key=" + Server.HtmlEncode(sear_input.Text) + "';</script>");
+        Response.Write("<script>location.href='Search.aspx?key=" + Server.UrlEncode(sear_input.Text) + "';</script>");
     }
 
     /// <summary>

@@ -32,6 +32,8 @@ namespace Microblog.Tests
             Assert.Equal("0|1", Counts(alice));
             Assert.Contains($"<a href=\"Attation.aspx?Type=1\">新粉丝 1</a>", bb.Get("Content.aspx"));
             Assert.Contains(bob, ab.Get($"Attation.aspx?Type=0&uid={a}"));
+            site.Sql($"UPDATE UserBase SET Province='<未填>' WHERE UserId={b}");
+            Assert.Contains("&lt;未填&gt;", ab.Get($"Attation.aspx?Type=0&uid={b}"));
             Assert.Contains(alice, bb.Get($"Attation.aspx?Type=1&uid={b}"));
             Assert.Contains($"<a href=\"Attation.aspx?Type=1\">新粉丝 0</a>", bb.Get("Content.aspx"));
             Assert.Contains($"Attionss(1,{b},2,{a})", ab.Get("Fans.aspx"));
@@ -65,6 +67,7 @@ namespace Microblog.Tests
             ab.Login(alice);
             bb.Login(bob);
             Follow(ab, 0, b, a);
+            Assert.Equal("-1", Follow(bb, 1, b, a));
             Assert.Equal("0", Follow(ab, 1, b, a));
             Assert.Equal("0|0", Counts(bob));
             Assert.Equal("0|0", Counts(alice));
@@ -72,6 +75,7 @@ namespace Microblog.Tests
             Follow(ab, 0, b, a);
             string row = site.Sql($"SELECT ID FROM UserFriend WHERE UserID={a} AND FriendID={b}");
             Assert.Contains($"DelFans('{a}','{b}','{row}')", bb.Get($"Attation.aspx?Type=1&uid={b}"));
+            Assert.Equal("-1", ab.Ajax($"oper=DelFans&friId={row}&friendid={a}&userid={b}"));
             Assert.Equal("0", bb.Ajax($"oper=DelFans&friId={row}&friendid={a}&userid={b}"));
             Assert.Equal("0", site.Sql($"SELECT COUNT(*) FROM UserFriend WHERE ID={row}"));
             Assert.Equal("0|0", Counts(bob));

@@ -96,6 +96,7 @@ namespace Microblog.Tests
             Assert.Equal("true", a.Ajax($"oper=dial&type=1&id={forward}&forid={original}&content=再转"));
             string again = LastPost(alice);
             Assert.Equal("2|1", site.Sql($"SELECT (SELECT Sendto FROM Mbtopic WHERE id={original}) || '|' || (SELECT Sendto FROM Mbtopic WHERE id={forward})"));
+            Assert.Equal("False", b.Ajax($"oper=del&id={again}"));
             Assert.Equal("True", a.Ajax($"oper=del&id={again}"));
             Assert.Equal("1|0", site.Sql($"SELECT (SELECT Sendto FROM Mbtopic WHERE id={original}) || '|' || (SELECT Sendto FROM Mbtopic WHERE id={forward})"));
 
@@ -114,8 +115,9 @@ namespace Microblog.Tests
             string post = LastPost(bob);
             Browser a = new Browser(site);
             a.Login(alice);
-            Assert.Equal("true", a.Ajax($"oper=Common&id={post}&content=好"));
+            Assert.Equal("true", a.Ajax($"oper=Common&id={post}&content=" + System.Uri.EscapeDataString("好 1<2")));
             Assert.Equal("1", site.Sql($"SELECT Comment FROM Mbtopic WHERE id={post}"));
+            Assert.Contains("好 1&lt;2", b.Get($"Comment.aspx?id={post}"));
             b.Get("Content.aspx");
             Assert.Matches("pinglun.aspx[^<]*>[^<]*1<", b.Html);
         }

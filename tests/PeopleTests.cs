@@ -47,10 +47,15 @@ namespace Microblog.Tests
             Browser a = new Browser(site), b = new Browser(site);
             a.Login(alice);
             b.Login(bob);
-            b.Say($"搜索天气{bob}的内容");
+            b.Say($"搜索R&D天气{bob}的内容");
             site.Sql($"UPDATE Microb SET BiaoQian=',登山{bob},' WHERE UserId={site.UserId(bob)}");
             a.Get("Search.aspx?key=" + System.Uri.EscapeDataString($"天气{bob}"));
-            Assert.Contains($"搜索天气{bob}的内容", a.Html);
+            Assert.Contains($"搜索R&D天气{bob}的内容", a.Html);
+            a.Get("Fans.aspx");
+            a.Post("Fans.aspx", new() { ["sear_input"] = $"R&D天气{bob}", ["ibSearch.x"] = "1", ["ibSearch.y"] = "1" });
+            a.Get(System.Text.RegularExpressions.Regex.Match(a.Html, "location.href='([^']*)'").Groups[1].Value);
+            Assert.Contains($"value=\"R&amp;D天气{bob}\"", a.Html);
+            Assert.Contains($"搜索R&D天气{bob}的内容", a.Html);
             a.Get($"Search.aspx?key={bob}&type=1");
             Assert.Contains($"Attionss(0,{site.UserId(bob)},2,{site.UserId(alice)})", a.Html);
             a.Get("Search.aspx?type=2&Types=lab&key=" + System.Uri.EscapeDataString($"登山{bob}"));

@@ -64,8 +64,9 @@ namespace Microblog.Tests
             a.Get($"Comment.aspx?id={post}&CurrPage=2");
             Assert.Single(Regex.Matches(a.Html, "第\\d条"));
 
-            Assert.Equal("true", a.Ajax($"oper=huifu&id={bobs}&con=" + System.Uri.EscapeDataString("回复你")));
-            Assert.Equal($"{site.UserId(bob)}|1", site.Sql($"SELECT ToUSerid || '|' || Type FROM MbComment WHERE ParentID={bobs}"));
+            Assert.Equal("true", a.Ajax($"oper=huifu&id={bobs}&con=" + System.Uri.EscapeDataString("回复 1<2")));
+            Assert.Equal($"{site.UserId(bob)}|1|回复 1&lt;2", site.Sql($"SELECT ToUSerid || '|' || Type || '|' || Content FROM MbComment WHERE ParentID={bobs}"));
+            Assert.Equal("false", b.Ajax($"oper=delping&id={mine}"));
             Assert.Equal("true", a.Ajax($"oper=delping&id={mine}"));
             Assert.Equal("0", site.Sql($"SELECT COUNT(*) FROM MbComment WHERE ID={mine}"));
         }
