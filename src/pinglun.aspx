@@ -18,7 +18,7 @@
 <asp:Repeater ID="repHot" runat="server">
 <ItemTemplate>
 <div class="item">
-<%# Server.HtmlEncode(GetUserName(Eval("UserId").ToString())) %>：<%# Server.HtmlEncode(Eval("Content").ToString()) %> <%# Eval("ComTime") %>
+<%# Server.HtmlEncode(GetUserName(Eval("UserId").ToString())) %>：<%# Eval("Content") %> <%# Eval("ComTime") %>
 <div><%# GetLink(Eval("ID").ToString(), Eval("UserId").ToString()) %></div>
 <%# GetBords(Eval("ID").ToString()) %></ul></div>
 </div>

@@ -79,11 +79,11 @@ namespace Microblog.Tests
             a.Login(alice);
             b.Login(bob);
             string post = Publish(b, bob, "等评论");
-            a.Ajax($"oper=Common&id={post}&content=收到的那条");
+            a.Ajax($"oper=Common&id={post}&content=" + System.Uri.EscapeDataString("收到的那条 1<2"));
             b.Ajax($"oper=Common&id={post}&content=自己发的那条");
             Assert.Contains("新评论 1<", b.Get("Content.aspx"));
             b.Get("pinglun.aspx");
-            Assert.Contains("收到的那条", b.Html);
+            Assert.Contains("收到的那条 1&lt;2", b.Html);
             Assert.DoesNotContain("自己发的那条", b.Html);
             Assert.Contains("新评论 0<", b.Get("Content.aspx"));
             Assert.Contains("自己发的那条", b.Get("pinglun.aspx?Type=1"));
