@@ -759,7 +759,7 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
                 scode = "<a href='javascript:void(0)' onclick=\"if(confirm('你确定要删除吗？')){g_del('" + id + "');}\">删除</a>";
             }
             string noinputcontent = replacebr(fcontent);
-            strHTML.AppendFormat("{0}<a href='javascript:void(0)' onclick=\"addCon('{1}','{2}','{3}','1')\" style=\"color: #39F\"> 转发</a>(<a href='ShowMicrob.aspx?id={4}'>{5}</a>)<font color=\"#CCCCCC\">|</font><a href='javascript:void(0)' onclick=\"addCon('对{6}说：','{7}','','3')\"> 评论</a><a href='Comment.aspx?id={8}' >({9})</a>", scode, JsArg(noinputcontent), id, JsArg(content), mbtopic.id, mbtopic.Sendto, buserName, id, DataConverter.CLng(id), cnum);
+            strHTML.AppendFormat("{0}<a href='javascript:void(0)' onclick=\"addCon('{1}','{2}','{3}','1')\" style=\"color: #39F\"> 转发</a>(<a href='ShowMicrob.aspx?id={4}'>{5}</a>)<font color=\"#CCCCCC\">|</font><a href='javascript:void(0)' onclick=\"addCon('对{6}说：','{7}','','3')\"> 评论</a><a href='Comment.aspx?id={8}' >({9})</a>", scode, BaseClass.JsArg(noinputcontent), id, BaseClass.JsArg(content), mbtopic.id, mbtopic.Sendto, buserName, id, DataConverter.CLng(id), cnum);
             return strHTML.ToString();
         }
         return "";
@@ -857,9 +857,4 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
         return "";
     }
     #endregion
-
-    private static string JsArg(string value)
-    {
-        return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(value));
-    }
 }

@@ -691,7 +691,7 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
                 delstr = @"<a href='javascript:void(0)' onclick=""if(confirm('你确定要删除吗？')){g_del('" + id + @"');}"">删除</a>";
             }
 
-            return delstr + @" <a href='javascript:void(0)' onclick=""addCon('" + JsArg(replacebr(str)) + @"','" + id + @"','" + JsArg(strend) + @"','1')"" style=""color: #39F""> 转发(" + mmodel.Sendto + @")</a><font color=""#CCCCCC"">|</font><a href='javascript:void(0)' onclick=""addCon('对" + txt + @"说：','" + id + @"','','3')""> 评论(" + mmodel.Comment + ")</a>";
+            return delstr + @" <a href='javascript:void(0)' onclick=""addCon('" + BaseClass.JsArg(replacebr(str)) + @"','" + id + @"','" + BaseClass.JsArg(strend) + @"','1')"" style=""color: #39F""> 转发(" + mmodel.Sendto + @")</a><font color=""#CCCCCC"">|</font><a href='javascript:void(0)' onclick=""addCon('对" + txt + @"说：','" + id + @"','','3')""> 评论(" + mmodel.Comment + ")</a>";
         }
         return "";
     }
@@ -838,9 +838,4 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
         return "";
     }
     #endregion
-
-    private static string JsArg(string value)
-    {
-        return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(value));
-    }
 }

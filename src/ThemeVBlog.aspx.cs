@@ -662,7 +662,7 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
                     ttxt = "<font color=gray>转发 <strong>" + tlc.Inputer + "：</strong>" + (tlc.Content.Length > 50 ? tlc.Content.Substring(0, 50) + "......" : tlc.Content) + "</font>";
                 }
             }
-            return "<a href='javascript:void(0)' onclick=\"addCon('" + JsArg(ttxt) + "','" + id + "','" + JsArg(ttxt2) + "','1')\" style=\"color: #39F\"> 转发</a>" + @"<font color=""#CCCCCC"">|</font>" + "<a href='javascript:void(0)' onclick=\"addCon('对" + tsname + "说：','" + id + "','','3')\"> 评论</a>";
+            return "<a href='javascript:void(0)' onclick=\"addCon('" + BaseClass.JsArg(ttxt) + "','" + id + "','" + BaseClass.JsArg(ttxt2) + "','1')\" style=\"color: #39F\"> 转发</a>" + @"<font color=""#CCCCCC"">|</font>" + "<a href='javascript:void(0)' onclick=\"addCon('对" + tsname + "说：','" + id + "','','3')\"> 评论</a>";
 
 
         }
@@ -684,10 +684,5 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
             return "来自者吧";
         }
         return "来自手机";
-    }
-
-    private static string JsArg(string value)
-    {
-        return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(value));
     }
 }

@@ -523,7 +523,7 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
         {
             msg = "<a href='javascript:void(0)' onclick=\"if(confirm('你确定要删除吗？')){g_del('" + id + "');}\">删除</a>";
         }
-        return msg + " <a href='javascript:void(0)' onclick=\"addCon('"+JsArg(replacebr(forTitle))+"','" + id +"','" + JsArg(id_type) + "','1')\" style=\"color: #39F\">转发</a>(<a href='ShowMicrob.aspx?id=" + dt.id + "'>"+dt.Sendto+"</a>)<font color=\"#CCCCCC\">|</font> <a href='javascript:void(0)' onclick=\"addCon('对" + mtype + "说：','" + id + "','','3')\">评论</a>(<a href='Comment.aspx?id=" + dt.id+"'>"+(dt != null ? dt.Comment.ToString() : "0")+"</a>)";
+        return msg + " <a href='javascript:void(0)' onclick=\"addCon('"+BaseClass.JsArg(replacebr(forTitle))+"','" + id +"','" + BaseClass.JsArg(id_type) + "','1')\" style=\"color: #39F\">转发</a>(<a href='ShowMicrob.aspx?id=" + dt.id + "'>"+dt.Sendto+"</a>)<font color=\"#CCCCCC\">|</font> <a href='javascript:void(0)' onclick=\"addCon('对" + mtype + "说：','" + id + "','','3')\">评论</a>(<a href='Comment.aspx?id=" + dt.id+"'>"+(dt != null ? dt.Comment.ToString() : "0")+"</a>)";
     }
     //转发的时候滤掉特殊字符  
     private static string replacebr(string content)
@@ -570,10 +570,5 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
             }
         }
         return "";
-    }
-
-    private static string JsArg(string value)
-    {
-        return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(value));
     }
 }

@@ -24,5 +24,13 @@ namespace EvreTix.Common
         {
             return CheckInjection(input).Replace("\r\n", "\n").Replace("\n", "<br />");
         }
+
+        /// <summary>
+        /// 作为单引号字符串参数放进 HTML 属性里的脚本（如 onclick）
+        /// </summary>
+        public static string JsArg(string value)
+        {
+            return System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(value));
+        }
     }
 }
