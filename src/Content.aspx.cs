@@ -84,7 +84,7 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
                     honeyname = userInfo.UserName;
 
                 }
-                logtxt.Text = honeyname + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+                logtxt.Text = honeyname + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
                 userface.ImageUrl = ui.UserFace;
                 lblAddress.Text = HttpUtility.HtmlEncode(ui.Province) + "   " + HttpUtility.HtmlEncode(ui.County);
                 Fans.Text = microb.Fans.ToString();
@@ -173,19 +173,19 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
             pd.DataSource = dt.DefaultView;
             pd.AllowPaging = true;
             pd.PageSize = 15;
-            int a = dt.Rows.Count % pd.PageSize;
-            int b = dt.Rows.Count / pd.PageSize;
-            if (a > 0)
+            int yushu = dt.Rows.Count % pd.PageSize;
+            int zong = dt.Rows.Count / pd.PageSize;
+            if (yushu > 0)
             {
-                b += 1;
+                zong += 1;
             }
             if (currpage <= 0)
             {
                 pd.CurrentPageIndex = 0;
             }
-            else if (currpage >= b)
+            else if (currpage >= zong)
             {
-                pd.CurrentPageIndex = b - 1;
+                pd.CurrentPageIndex = zong - 1;
             }
             else
             {
@@ -323,7 +323,7 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
     /// 下拉时间差问候
     /// </summary>
     /// <returns></returns>
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if (DateTime.Now.Hour > 12 && DateTime.Now.Hour <= 19)
         {
@@ -466,8 +466,8 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
                     content = "分享视频";
                 }
                 string value = BaseClass.CheckInjection(content) + link + "<br />" + FilemusiceW;
-                string text11 = "";
-                string text2 = "";
+                string mention = "";
+                string mentionLink = "";
                 try
                 {
                     string reg = @"\@.*? ";
@@ -475,24 +475,24 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
                     System.Text.RegularExpressions.Match mm = re.Match(value);
                     while (mm.Success)
                     {
-                        text11 = mm.Value.Trim();
+                        mention = mm.Value.Trim();
                         mm = mm.NextMatch();
-                        string text1 = text11.Substring(1, text11.Length - 1);
-                        int uid = ull.GetUserByName(text1).UserID;
-                        text2 = "<a href=/t/UserInfo/info_MyWeibo.aspx?uid=" + uid + ">" + text11 + "</a> ";
+                        string mentionName = mention.Substring(1, mention.Length - 1);
+                        int uid = ull.GetUserByName(mentionName).UserID;
+                        mentionLink = "<a href=/t/UserInfo/info_MyWeibo.aspx?uid=" + uid + ">" + mention + "</a> ";
                     }
                 }
                 catch (ArgumentException)
                 {
                     // Syntax error in the regular expression
                 }
-                if (text2 == "")
+                if (mentionLink == "")
                 {
                     mbtopic.Content = value;
                 }
                 else
                 {
-                    mbtopic.Content = value.Replace(text11, text2);
+                    mbtopic.Content = value.Replace(mention, mentionLink);
                 }
 
 
@@ -663,14 +663,13 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
         string imgs = "[呵呵],smile.gif|[嘻嘻],tooth.gif|[哈哈],laugh.gif|[爱你],love.gif|[泪],sad.gif|[晕],dizzy.gif|[困],sleepy.gif|[汗],sweat.gif|[怒],angry.gif|[哼],hate.gif|[抓狂],crazy.gif|[蛋糕],cake.gif|[咖啡],cafe_org.gif|[伤心],unheart.gif|[下雨],rain.gif|[猪头],pig.gif|[月亮],moon.gif|[冰棍],ice.gif|[帽子],hat_org.gif|[干杯],cheer.gif|[礼花],bingo_org.gif|[微风],wind_org.gif|[雨伞],umb_org.gif|[电视机],tv_org.gif|[星],star_org.gif|[话筒],star_org.gif|[音乐],music_org.gif|[电影],movie_org.gif|[唱歌],ktv_org.gif|[房子],house_org.gif|[足球],football.gif|[阴天],dark_org.gif";
         string[] listEmo = imgs.Split('|');
         string ico, imgsrc;
-        foreach (string list in listEmo)
+        foreach (string entry in listEmo)
         {
-            string list1 = list.ToString();
-            string[] list2 = list1.Split(',');
+            string[] pair = entry.Split(',');
             //需要处理的表情
-            ico = list2[0].ToString().Replace("[", "\\[").Replace("]", "\\]");
+            ico = pair[0].Replace("[", "\\[").Replace("]", "\\]");
             //替换成图片
-            imgsrc = list2[1].ToString();
+            imgsrc = pair[1];
             //处理字符串             
             ContentText = Replace(ContentText, ico, "<img src=\"/App_Themes/Microblog/images/" + imgsrc + "\"/>");
             System.Text.RegularExpressions.Match m1 = null;

@@ -12,8 +12,6 @@ using EvreTix.Components;
 using EvreTix.BLL;
 using EvreTix.Common;
 using EvreTix.Model;
-using EvreTix.Components;
-using EvreTix.Components;
 using EvreTix.API;
 using System.Web.Configuration;
 
@@ -237,26 +235,26 @@ public partial class weibo_Default : CompressViewState
         }
         else 
         {
-            M_Microb bbs_mod = new M_Microb();
-                bbs_mod.id = mu.UserID;
-                bbs_mod.UserId = mu.UserID;
-                bbs_mod.Keywords = "";
-                bbs_mod.MbAdd = "";
-                bbs_mod.MbContent = "";
-                bbs_mod.Mbtitle = mu.UserName + "正在使用" + SiteConfig.SiteInfo.SiteName + "微博";
-                bbs_mod.Record = "";
-                bbs_mod.Description = "";
-                bbs_mod.Attention = 0;
-                bbs_mod.BlogURL = "";
-                bbs_mod.Certification = 0;
-                bbs_mod.Comment = 0;
-                bbs_mod.Elect = 0;
-                bbs_mod.Fans = 0;
-                bbs_mod.MicroBoUrl = "";
-                bbs_mod.Reprinted = 0;
-                bbs_mod.AddTime = System.DateTime.Now;
-                bbs_mod.Start = 1;
-                int id = bmicrob.GetInsert(bbs_mod);
+            M_Microb mb_mod = new M_Microb();
+                mb_mod.id = mu.UserID;
+                mb_mod.UserId = mu.UserID;
+                mb_mod.Keywords = "";
+                mb_mod.MbAdd = "";
+                mb_mod.MbContent = "";
+                mb_mod.Mbtitle = mu.UserName + "正在使用" + SiteConfig.SiteInfo.SiteName + "微博";
+                mb_mod.Record = "";
+                mb_mod.Description = "";
+                mb_mod.Attention = 0;
+                mb_mod.BlogURL = "";
+                mb_mod.Certification = 0;
+                mb_mod.Comment = 0;
+                mb_mod.Elect = 0;
+                mb_mod.Fans = 0;
+                mb_mod.MicroBoUrl = "";
+                mb_mod.Reprinted = 0;
+                mb_mod.AddTime = System.DateTime.Now;
+                mb_mod.Start = 1;
+                int id = bmicrob.GetInsert(mb_mod);
                 if (id > 0)
                 {
                     Response.Redirect("Content.aspx");
@@ -438,7 +436,7 @@ public partial class weibo_Default : CompressViewState
     {
         string str = tll.GetContents(id);
 
-        string Pingyin = "[呵呵],smile.gif|[嘻嘻],tooth.gif|[哈哈],laugh.gif|[爱你],love.gif|[泪],sad.gif|[晕],dizzy.gif|"
+        string emoticons = "[呵呵],smile.gif|[嘻嘻],tooth.gif|[哈哈],laugh.gif|[爱你],love.gif|[泪],sad.gif|[晕],dizzy.gif|"
                             + "[困],sleepy.gif|[汗],sweat.gif|[怒],angry.gif|[哼],hate.gif|[抓狂],crazy.gif|"
                             + "[蛋糕],cake.gif|[咖啡],cafe_org.gif|[伤心],unheart.gif|[下雨],rain.gif|[猪头],pig.gif|"
                             + "[月亮],moon.gif|[冰棍],ice.gif|[帽子],hat_org.gif|[干杯],cheer.gif|[礼花],bingo_org.gif|"
@@ -446,18 +444,14 @@ public partial class weibo_Default : CompressViewState
                             + "[音乐],music_org.gif|[电影],movie_org.gif|[唱歌],ktv_org.gif|[房子],house_org.gif|[足球],football.gif|[阴天],dark_org.gif";
 
 
-        string spliStr = Pingyin;
-
-        foreach (string pingyindic in spliStr.Split('|'))
+        foreach (string entry in emoticons.Split('|'))
         {
 
-            string pin_y = pingyindic.ToString();
+            string[] pair = entry.Split(',');
 
-            string[] DoSplit = pin_y.Split(',');
+            string Key = pair[0].Replace("[", "\\[").Replace("]", "\\]");
 
-            string Key = DoSplit[0].ToString().Replace("[", "\\[").Replace("]", "\\]");
-
-            string pic = DoSplit[1].ToString();
+            string pic = pair[1];
 
 
             str = Replace(str, Key, "<img src=\"/App_Themes/Microblog/images/" + pic + "\"  />");
@@ -484,17 +478,17 @@ public partial class weibo_Default : CompressViewState
     }
     protected string Replace(string content, string fromtxt, string totxt)
     {
-        string sss = null;
+        string result = null;
         try
         {
-            Regex ss = new Regex(fromtxt);
-            sss = ss.Replace(content, totxt);
+            Regex regex = new Regex(fromtxt);
+            result = regex.Replace(content, totxt);
 
         }
         catch (ArgumentException ex)
         {
         }
-        return sss;
+        return result;
     }
     /// <summary>
     /// 最新一条微博
