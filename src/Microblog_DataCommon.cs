@@ -125,8 +125,8 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
                             mmt.IsUse = 0;
                             mmt.Recommon = 1;
                             mmt.TopicNum = 1;
-                            int infonums = bmbtheme.GetInsert(mmt);
-                            mmc.ParentID = infonums;
+                            int themeid = bmbtheme.GetInsert(mmt);
+                            mmc.ParentID = themeid;
                         }
                     }
                 }
@@ -156,8 +156,8 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
                 }
                 mmc.ForwardTID = id;
 
-                int comment = GetSendTo(id);
-                bmbtopic.GetUpdateSend(id, (comment + 1).ToString());//上条记录转发数加1
+                int sendto = GetSendTo(id);
+                bmbtopic.GetUpdateSend(id, (sendto + 1).ToString());//上条记录转发数加1
             }
             else
             {
@@ -429,9 +429,9 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
         if (Request.QueryString["oper"] != null && Request.QueryString["oper"] == "DelFans")
         {
             int friId = EvreTix.Common.DataConverter.CLng(Request.QueryString["friId"]);
-            int uesrid = EvreTix.Common.DataConverter.CLng(Request.QueryString["friendid"]);
+            int friendid = EvreTix.Common.DataConverter.CLng(Request.QueryString["friendid"]);
             int userid = buser.GetLogin().UserID;//只能移除自己的粉丝
-            EvreTix.Model.M_UserFriendTable fan = buserfriend.GetUserFriendByUserIDAndFriendID(uesrid, userid);
+            EvreTix.Model.M_UserFriendTable fan = buserfriend.GetUserFriendByUserIDAndFriendID(friendid, userid);
             if (friId <= 0 || fan.ID != friId)
             {
                 Response.Write("-1");
@@ -447,7 +447,7 @@ public partial class Microblog_DataCommon: System.Web.UI.Page, System.Web.Sessio
                 }
                 bmicrob.GetUpdate(mmi);
             }
-            EvreTix.Model.M_Microb mmi1 = bmicrob.GetSelectUserid(uesrid);
+            EvreTix.Model.M_Microb mmi1 = bmicrob.GetSelectUserid(friendid);
             if (mmi1 != null && mmi1.id > 0)
             {
                 if (mmi1.Attention > 0)

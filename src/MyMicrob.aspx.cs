@@ -82,12 +82,11 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
                 lblName.Text = userInfo.UserName;
             }
 
-            logtxt.Text = hname + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+            logtxt.Text = hname + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
 
             userface.ImageUrl = mu.UserFace;
             lblAddress.Text = HttpUtility.HtmlEncode(mu.Province) + "   " + HttpUtility.HtmlEncode(mu.County);
-            int userid = userInfo.UserID;
-            microb = mll.GetSelectUserid(userid);
+            microb = mll.GetSelectUserid(userInfo.UserID);
             Fans.Text = microb.Fans.ToString();
             Attention.Text = microb.Attention.ToString();
             Allnum.Text = mll.Select_Unum(userInfo.UserName).ToString();
@@ -324,7 +323,7 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
     /// <summary>
     /// 问候语
     /// </summary>
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         //下午好 
         if (DateTime.Now.Hour > 12 && DateTime.Now.Hour <= 19)
@@ -476,15 +475,15 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
                 }
             }
             //获取微博话题
-            string[] str1 = model.Content.Split('#');
-            if (str1 != null && str1.Length > 0)
+            string[] parts = model.Content.Split('#');
+            if (parts != null && parts.Length > 0)
             {
-                for (int i = 0; i < str1.Length; i++)
+                for (int i = 0; i < parts.Length; i++)
                 {
                     //如果是两个#之间的内容并且不包含@
-                    if (i % 2 == 1 && !string.IsNullOrEmpty(str1[i].Trim()) && str1[i].IndexOf("@") <= -1)
+                    if (i % 2 == 1 && !string.IsNullOrEmpty(parts[i].Trim()) && parts[i].IndexOf("@") <= -1)
                     {
-                        DataTable dt = bmbtheme.Select_con(" where ThemeCon='" + str1[i].Trim().Replace("'", "''") + "'", "");
+                        DataTable dt = bmbtheme.Select_con(" where ThemeCon='" + parts[i].Trim().Replace("'", "''") + "'", "");
                         if (dt != null && dt.Rows.Count > 0)
                         {
                             model.ParentID = DataConverter.CLng(dt.Rows[0]["id"]);
@@ -493,7 +492,7 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
                         }
                         else{
                             M_MbTheme mt = new M_MbTheme();
-                            mt.ThemeCon = BaseClass.CheckInjection(str1[i].Trim());
+                            mt.ThemeCon = BaseClass.CheckInjection(parts[i].Trim());
                             mt.Attention = 0;
                             mt.ClassId = 0;
                             mt.Creater = ull.GetLogin().UserID;
@@ -597,26 +596,26 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
     /// <returns></returns>
     protected string ShowIco(string id)
     {
-        string str1 = tll.GetContents(id);
+        string content = tll.GetContents(id);
         //表情字符集合
         string str = "[呵呵],smile.gif|[嘻嘻],tooth.gif|[哈哈],laugh.gif|[爱你],love.gif|[泪],sad.gif|[晕],dizzy.gif|[困],sleepy.gif|[汗],sweat.gif|[怒],angry.gif|[哼],hate.gif|[抓狂],crazy.gif|[蛋糕],cake.gif|[咖啡],cafe_org.gif|[伤心],unheart.gif|[下雨],rain.gif|[猪头],pig.gif|[月亮],moon.gif|[冰棍],ice.gif|[帽子],hat_org.gif|[干杯],cheer.gif|[礼花],bingo_org.gif|[微风],wind_org.gif|[雨伞],umb_org.gif|[电视机],tv_org.gif|[星],star_org.gif|[话筒],star_org.gif|[音乐],music_org.gif|[电影],movie_org.gif|[唱歌],ktv_org.gif|[房子],house_org.gif|[足球],football.gif|[阴天],dark_org.gif";
-        string[] arr1 = str.Split('|');
-        foreach (string s in arr1)
+        string[] icons = str.Split('|');
+        foreach (string s in icons)
         {
-            string[] arr2 = s.ToString().Split(',');
-            string p = arr2[0].ToString().Replace("[", "\\[").Replace("]", "\\]");
-            string s1 = arr2[1].ToString();
-            str1 = Replace(str1, p, @"<img src=""/App_Themes/Microblog/images/" + s1 + @"""/>");//////图片
+            string[] icon = s.Split(',');
+            string p = icon[0].Replace("[", "\\[").Replace("]", "\\]");
+            string file = icon[1];
+            content = Replace(content, p, @"<img src=""/App_Themes/Microblog/images/" + file + @"""/>");//////图片
             Match m = null;
             try
             {
                 Regex reg = new Regex(@"\[video\](?<protocol>https?|ftp)://(?<domain>[-A-Z0-9.]+)(?<file>/[-A-Z0-9+&@#/%=~_|!:,.;]*)?(?<parameters>\?[A-Z0-9+&@#/%=~_|!:,.;]*)?\[/video\]", RegexOptions.IgnoreCase);
-                m = reg.Match(str1);
+                m = reg.Match(content);
                 if (m.Success)
                 {
                     string video = m.Value.Replace("[video]", "").Replace("[/video]", "");
                     string video1 = "<br /><EMBED class=embedCL type=application/x-shockwave-flash pluginspage=http://www.macromedia.com/go/getflashplayer src=" + video + " allowFullScreen=\"true\" quality=\"high\" width=\"360px\" height=\"280px\" FlashVars=\"vcastr_file=" + video + "\"></EMBED>";
-                    str1 = str1.Replace(m.Value, video1);
+                    content = content.Replace(m.Value, video1);
                 }
             }
             catch (ArgumentException ex)
@@ -624,7 +623,7 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
             }
         }
 
-        return str1;
+        return content;
     }
     /// <summary>    
     /// 替换文本    
@@ -724,11 +723,11 @@ public partial class Microb_MyMicrob : CompressViewState, System.Web.UI.ICallbac
     /// <returns></returns>
     public string GetLastMob(string userid)
     {
-        M_Mbtopic dt = tll.GetSelect_userid(DataConverter.CLng(userid));
+        M_Mbtopic model = tll.GetSelect_userid(DataConverter.CLng(userid));
         string str = "";
-        if (dt != null && dt.id > 0)
+        if (model != null && model.id > 0)
         {
-            str = System.Text.RegularExpressions.Regex.Replace(dt.Content, "<EMBED(.*?)</EMBED>", "");
+            str = System.Text.RegularExpressions.Regex.Replace(model.Content, "<EMBED(.*?)</EMBED>", "");
             if (str.Length <= 7)
             {
                 return str;
