@@ -67,8 +67,7 @@ public partial class Microb_Search : System.Web.UI.Page
             Attention.Text = mic.Attention.ToString();
             Allnum.Text = bmicrob.Select_Unum(ull.GetLogin().UserName).ToString();
 
-            EvreTix.Model.M_UserInfo bu = mu;
-            EvreTix.Model.M_Uinfo ubase = ull.GetUserBaseByuserid(bu.UserID);
+            EvreTix.Model.M_Uinfo ubase = ull.GetUserBaseByuserid(mu.UserID);
             string username = "";
             if (ubase.HoneyName != null && ubase.HoneyName != "")
             {
@@ -77,10 +76,10 @@ public partial class Microb_Search : System.Web.UI.Page
             }
             else
             {
-                username = bu.UserName;
-                lblName.Text = bu.UserName;
+                username = mu.UserName;
+                lblName.Text = mu.UserName;
             }
-            logtxt.Text = username + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";                
+            logtxt.Text = username + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";                
             lblAddress.Text = HttpUtility.HtmlEncode(ubase.Province) + "   " + HttpUtility.HtmlEncode(ubase.County);
             userface.ImageUrl = ubase.UserFace;
             DataTable tblGG = ull.HouseUser(7);
@@ -108,7 +107,7 @@ public partial class Microb_Search : System.Web.UI.Page
         }
     }
 
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if ((System.DateTime.Now.Hour > 12 && System.DateTime.Now.Hour <= 19) == true)
         {
@@ -426,14 +425,14 @@ public partial class Microb_Search : System.Web.UI.Page
         string[] arr = expression.Split('|');
         foreach (string m in arr)
         {
-            string[] a = m.ToString().Split(',');
-            string from = a[0].ToString().Replace("[", "\\[").Replace("]", "\\]");
-            string to = "<img src=\"/App_Themes/Microblog/images/" + a[1].ToString() + "\"  />";
+            string[] a = m.Split(',');
+            string from = a[0].Replace("[", "\\[").Replace("]", "\\]");
+            string to = "<img src=\"/App_Themes/Microblog/images/" + a[1] + "\"  />";
             content = Replace(content, from, to);
 
             #region 显示视频
-            Match m2 = null;
-            string to1 = null;
+            Match match = null;
+            string videoHtml = null;
             try
             {
                 Regex regexObj = new Regex(@"\[video\]" +
@@ -442,14 +441,14 @@ public partial class Microb_Search : System.Web.UI.Page
                    @"(?<file>/[-A-Z0-9+&@#/%=~_|!:,.;]*)?" +
                     @"(?<parameters>\?[A-Z0-9+&@#/%=~_|!:,.;]*)?" + @"\[/video\]"
                     , RegexOptions.IgnoreCase);
-                m2 = regexObj.Match(content);
-                if (m2.Success)
+                match = regexObj.Match(content);
+                if (match.Success)
                 {
-                   String replaceUrl = m2.Value.Replace("[video]", "").Replace("[/video]", "");
-                    to1 = "<br /><EMBED class=embedCL type=application/x-shockwave-flash pluginspage=http://www.macromedia.com/go/getflashplayer src="
+                   String replaceUrl = match.Value.Replace("[video]", "").Replace("[/video]", "");
+                    videoHtml = "<br /><EMBED class=embedCL type=application/x-shockwave-flash pluginspage=http://www.macromedia.com/go/getflashplayer src="
                          + replaceUrl + " allowFullScreen=\"true\" quality=\"high\" width=\"360px\" height=\"280px\" FlashVars=\"vcastr_file="
                          + replaceUrl + "\"></EMBED>";
-                    content = content.Replace(m2.Value, to1);
+                    content = content.Replace(match.Value, videoHtml);
 
                 }
             }
@@ -506,8 +505,7 @@ public partial class Microb_Search : System.Web.UI.Page
         M_Microb mm = bmicrob.GetSelectUserid(DataConverter.CLng(UserId));
         if (type == "1")
         {
-            int atten = mm.Attention;
-            return atten.ToString();
+            return mm.Attention.ToString();
         }
         else
         {

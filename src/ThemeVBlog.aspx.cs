@@ -87,24 +87,23 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
 
 
             EvreTix.Model.M_Uinfo info = ull.GetUserBaseByuserid(userInfo.UserID);
-            string nomal = "";
+            string displayname = "";
             //显示名
             if (info.HoneyName != null && info.HoneyName != "")
             {
                 lblName.Text = info.HoneyName;
-                nomal = info.HoneyName;
+                displayname = info.HoneyName;
             }
             else
             {
 
                 lblName.Text = userInfo.UserName;
-                nomal = userInfo.UserName;
+                displayname = userInfo.UserName;
             }
-            logtxt.Text = nomal + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+            logtxt.Text = displayname + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
             userface.ImageUrl = info.UserFace;
             lblAddress.Text = HttpUtility.HtmlEncode(info.Province) + "   " + HttpUtility.HtmlEncode(info.County);
-            int userid = userInfo.UserID;
-            microb = mll.GetSelectUserid(userid);
+            microb = mll.GetSelectUserid(userInfo.UserID);
             Fans.Text = microb.Fans.ToString();
             Attention.Text = microb.Attention.ToString();
 
@@ -126,11 +125,11 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
             DataTable dthouse = ull.HouseUser(7);
             if (dthouse != null)
             {
-                PagedDataSource objll = new PagedDataSource();
-                objll.AllowPaging = true;
-                objll.PageSize = 5;
-                objll.DataSource = dthouse.DefaultView;
-                Repeater2.DataSource = objll;
+                PagedDataSource pdshouse = new PagedDataSource();
+                pdshouse.AllowPaging = true;
+                pdshouse.PageSize = 5;
+                pdshouse.DataSource = dthouse.DefaultView;
+                Repeater2.DataSource = pdshouse;
                 Repeater2.DataBind();
 
             }
@@ -266,10 +265,9 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
 
     protected string GetTime(string times)
     {
-        DateTime time = DataConverter.CDate(times);
         string sdateDiff = null;
         TimeSpan dateDiff;
-        DateTime MostDate = time; //MostDate 最近的日期                
+        DateTime MostDate = DataConverter.CDate(times); //MostDate 最近的日期                
         TimeSpan ts1 = new TimeSpan(MostDate.Ticks);
         TimeSpan ts2 = new TimeSpan(DateTime.Now.Ticks);
         dateDiff = ts1.Subtract(ts2).Duration();// 获取 ts1 和 ts2 之间的间隔。  
@@ -277,7 +275,7 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
         return sdateDiff;
 
     }
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if (System.DateTime.Now.Hour > 12 && System.DateTime.Now.Hour <= 19)
         {
@@ -389,12 +387,12 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
                 tlc2.ClassID = 0;
                 tlc2.Comment = 0;
                 string txtimages = Request.Form["txtimages"].ToString();
-                string btnvideo = Request.Form["txtvidio"].ToString();
+                string txtvideo = Request.Form["txtvidio"].ToString();
                 string txtmusics = Request.Form["txtmusic"].ToString();
                 string ls_videos = "";
-                if (btnvideo != "")
+                if (txtvideo != "")
                 {
-                    ls_videos = "[video]" + HttpUtility.HtmlEncode(btnvideo) + "[/video]";
+                    ls_videos = "[video]" + HttpUtility.HtmlEncode(txtvideo) + "[/video]";
                }
 
                 #region 音乐盒
@@ -468,8 +466,7 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
                                     omod.IsUse = 0;
                                     omod.Recommon = 0;
                                     omod.TopicNum = 1;
-                                    int kk = bmbtheme.GetInsert(omod);
-                                    tlc2.ParentID = kk;
+                                    tlc2.ParentID = bmbtheme.GetInsert(omod);
                                 }
                             }
                         }
@@ -524,26 +521,26 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
         string strContent = tll.GetContents(id);
         string strIcos = "[呵呵],smile.gif|[嘻嘻],tooth.gif|[哈哈],laugh.gif|[爱你],love.gif|[泪],sad.gif|[晕],dizzy.gif|[困],sleepy.gif|[汗],sweat.gif|[怒],angry.gif|[哼],hate.gif|[抓狂],crazy.gif|[蛋糕],cake.gif|[咖啡],cafe_org.gif|[伤心],unheart.gif|[下雨],rain.gif|[猪头],pig.gif|[月亮],moon.gif|[冰棍],ice.gif|[帽子],hat_org.gif|[干杯],cheer.gif|[礼花],bingo_org.gif|[微风],wind_org.gif|[雨伞],umb_org.gif|[电视机],tv_org.gif|[星],star_org.gif|[话筒],star_org.gif|[音乐],music_org.gif|[电影],movie_org.gif|[唱歌],ktv_org.gif|[房子],house_org.gif|[足球],football.gif|[阴天],dark_org.gif";
         string[] arricos = strIcos.Split('|');
-        foreach (string aa in arricos)
+        foreach (string ico in arricos)
         {
-            string[] xxs = aa.ToString().Split(',');
-            string sicont = xxs[0].ToString().Replace("[", "\\[").Replace("]", "\\]");
-            string simgurl = xxs[1].ToString();
+            string[] parts = ico.Split(',');
+            string sicont = parts[0].Replace("[", "\\[").Replace("]", "\\]");
+            string simgurl = parts[1];
             strContent = Replace(strContent, sicont, "<img src=\"/App_Themes/Microblog/images/" + simgurl + "\"  />");
 
-            Match mode = null;
+            Match match = null;
             try
             {
                 string temp = @"\[video\](?<protocol>https?|ftp)://(?<domain>[-A-Z0-9.]+)(?<file>/[-A-Z0-9+&@#/%=~_|!:,.;]*)?(?<parameters>\?[A-Z0-9+&@#/%=~_|!:,.;]*)?\[/video\]";
 
                 Regex reg = new Regex(temp, RegexOptions.IgnoreCase);
 
-                mode = reg.Match(strContent);
-                if (mode.Success)
+                match = reg.Match(strContent);
+                if (match.Success)
                 {
-                    string asd = mode.Value.Replace("[video]", "").Replace("[/video]", "");
-                    string embedvideo = "<br /><EMBED class=embedCL type=application/x-shockwave-flash pluginspage=http://www.macromedia.com/go/getflashplayer src=" + asd + " allowFullScreen=\"true\" quality=\"high\" width=\"360px\" height=\"280px\" FlashVars=\"vcastr_file=" + asd + "\"></EMBED>";
-                    strContent = strContent.Replace(mode.Value, embedvideo);
+                    string videourl = match.Value.Replace("[video]", "").Replace("[/video]", "");
+                    string embedvideo = "<br /><EMBED class=embedCL type=application/x-shockwave-flash pluginspage=http://www.macromedia.com/go/getflashplayer src=" + videourl + " allowFullScreen=\"true\" quality=\"high\" width=\"360px\" height=\"280px\" FlashVars=\"vcastr_file=" + videourl + "\"></EMBED>";
+                    strContent = strContent.Replace(match.Value, embedvideo);
                 }
             }
             catch (ArgumentException e)
@@ -578,20 +575,20 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
     {
 
         EvreTix.Model.M_Mbtopic tmod = tll.GetSelect_userid(DataConverter.CLng(userid));
-        string tmods = "";
+        string content = "";
         if (tmod != null && tmod.id > 0)
         {
-            tmods = Regex.Replace(tmod.Content, "<EMBED(.*?)</EMBED>", "");
-            if (tmods.Length <= 7)
+            content = Regex.Replace(tmod.Content, "<EMBED(.*?)</EMBED>", "");
+            if (content.Length <= 7)
             {
-                return tmods;
+                return content;
             }
             else
             {
-                return tmods.Substring(0, 7) + "...";              
+                return content.Substring(0, 7) + "...";              
             }
         }
-        return tmods;
+        return content;
 
 
     }
