@@ -42,45 +42,45 @@ public partial class t_Fans : System.Web.UI.Page
             // counts.
             if (mll.GetSelectUserid(userInfo.UserID) == null || mll.GetSelectUserid(userInfo.UserID).id <= 0)
             {
-                M_Microb modr = new M_Microb();
-                modr.UserId = userInfo.UserID;
-                modr.Keywords = "";
-                modr.MbAdd = "";
-                modr.MbContent = "";
-                modr.Mbtitle = userInfo.UserName+"正在使用"+SiteConfig.SiteInfo.SiteName+"微博";
-                modr.Record = "";
-                modr.Description = "";
-                modr.Attention = 0;
-                modr.BlogURL = "";
-                modr.Certification = 0;
-                modr.Comment = 0;
-                modr.Elect = 0;
-                modr.Fans = 0;
-                modr.MicroBoUrl = "";
-                modr.Reprinted = 0;
+                M_Microb profile = new M_Microb();
+                profile.UserId = userInfo.UserID;
+                profile.Keywords = "";
+                profile.MbAdd = "";
+                profile.MbContent = "";
+                profile.Mbtitle = userInfo.UserName+"正在使用"+SiteConfig.SiteInfo.SiteName+"微博";
+                profile.Record = "";
+                profile.Description = "";
+                profile.Attention = 0;
+                profile.BlogURL = "";
+                profile.Certification = 0;
+                profile.Comment = 0;
+                profile.Elect = 0;
+                profile.Fans = 0;
+                profile.MicroBoUrl = "";
+                profile.Reprinted = 0;
                 // A new profile starts with Start = 1, and all its counters and text fields are
                 // zero or empty.
-                modr.Start = 1;
-                modr.AddTime = DateTime.Now;
-                mll.GetInsert(modr);
+                profile.Start = 1;
+                profile.AddTime = DateTime.Now;
+                mll.GetInsert(profile);
             }
-            M_Uinfo  mbllu = ull.GetUserBaseByuserid(userInfo.UserID);
+            M_Uinfo  userBase = ull.GetUserBaseByuserid(userInfo.UserID);
             string LoginName = "";
-            if (mbllu.HoneyName != null && mbllu.HoneyName != "")
+            if (userBase.HoneyName != null && userBase.HoneyName != "")
             {
-                lblName.Text = mbllu.HoneyName;
-                LoginName = mbllu.HoneyName;
+                lblName.Text = userBase.HoneyName;
+                LoginName = userBase.HoneyName;
             }
             else
             {
                 lblName.Text = userInfo.UserName;
                 LoginName = userInfo.UserName;
             }
-            logtxt.Text = LoginName + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+            logtxt.Text = LoginName + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
 
             lblName.Text = LoginName;
-            userface.ImageUrl = mbllu.UserFace;
-            lblAddress.Text = HttpUtility.HtmlEncode(mbllu.Province) + "   " + HttpUtility.HtmlEncode(mbllu.County);
+            userface.ImageUrl = userBase.UserFace;
+            lblAddress.Text = HttpUtility.HtmlEncode(userBase.Province) + "   " + HttpUtility.HtmlEncode(userBase.County);
 
             int userid = userInfo.UserID;
             microb = mll.GetSelectUserid(userid);
@@ -267,7 +267,7 @@ public partial class t_Fans : System.Web.UI.Page
     /// Returns a greeting by server hour. Hours 6 to 11 are morning, 12 is noon, 13 to 19
     /// afternoon, and 20 to 22 evening. Hours 23 and 0 to 5 fall into the last branch.
     /// </summary>
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if (DateTime.Now.Hour > 12 && DateTime.Now.Hour <= 19)
         {

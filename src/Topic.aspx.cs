@@ -68,7 +68,7 @@ public partial class Weibo_Topic : System.Web.UI.Page
                     lblName.Text = userInfo.UserName;
                     username = userInfo.UserName;
                 }
-                logtxt.Text = username + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+                logtxt.Text = username + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
                 userface.ImageUrl = ubmodel.UserFace;
                 lblAddress.Text = HttpUtility.HtmlEncode(ubmodel.Province) + "   " + HttpUtility.HtmlEncode(ubmodel.County);//省市
                 #region 用户其他信息
@@ -111,7 +111,7 @@ public partial class Weibo_Topic : System.Web.UI.Page
     /// <summary>
     /// 问候
     /// </summary>
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if (System.DateTime.Now.Hour > 12 && System.DateTime.Now.Hour <= 19)
         {
@@ -241,10 +241,9 @@ public partial class Weibo_Topic : System.Web.UI.Page
 
         foreach (string src in strSource.Split('|'))
         {
-            string ss = src.ToString();
-            string[] a = ss.Split(',');
-            string n = a[0].ToString().Replace("[", "\\[").Replace("]", "\\]"); ;
-            string m = a[1].ToString();
+            string[] a = src.Split(',');
+            string n = a[0].Replace("[", "\\[").Replace("]", "\\]"); ;
+            string m = a[1];
             content = Replace(content, n, "<img src=\"/App_Themes/Microblog/images/" + m + "\"  />");
 
             //判断是否有视频链接
@@ -323,9 +322,9 @@ public partial class Weibo_Topic : System.Web.UI.Page
             pds.AllowPaging = true;
             pds.PageSize =10;
             //总页数
-            int a = dt.Rows.Count % pds.PageSize;
+            int yushu = dt.Rows.Count % pds.PageSize;
             int yeshu = dt.Rows.Count / pds.PageSize;
-            if (a > 0)
+            if (yushu > 0)
             {
                 yeshu += 1;
             }

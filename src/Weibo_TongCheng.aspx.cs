@@ -68,45 +68,44 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
             userInfo = ull.GetLogin();//取出当前登录信息。
             if (mll.GetSelectUserid(userInfo.UserID) == null || mll.GetSelectUserid(userInfo.UserID).id < 1)
             {
-                M_Microb IdentityValid = new M_Microb();
-                IdentityValid.UserId = userInfo.UserID;
-                IdentityValid.Keywords = "";
-                IdentityValid.MbAdd = ""; ;
-                IdentityValid.MbContent = "";
-                IdentityValid.Mbtitle = userInfo.UserName + "正在使用" + SiteConfig.SiteInfo.SiteName + "微博";
-                IdentityValid.Record = "";
-                IdentityValid.Description = "";
-                IdentityValid.Attention = 0;
-                IdentityValid.BlogURL = "";
-                IdentityValid.Certification = 0;
-                IdentityValid.Comment = 0;
-                IdentityValid.Elect = 0;
-                IdentityValid.Fans = 0;
-                IdentityValid.MicroBoUrl = "";
-                IdentityValid.Reprinted = 0;
-                IdentityValid.Start = 1;
-                IdentityValid.AddTime = DateTime.Now;
-                mll.GetInsert(IdentityValid);
+                M_Microb profile = new M_Microb();
+                profile.UserId = userInfo.UserID;
+                profile.Keywords = "";
+                profile.MbAdd = ""; ;
+                profile.MbContent = "";
+                profile.Mbtitle = userInfo.UserName + "正在使用" + SiteConfig.SiteInfo.SiteName + "微博";
+                profile.Record = "";
+                profile.Description = "";
+                profile.Attention = 0;
+                profile.BlogURL = "";
+                profile.Certification = 0;
+                profile.Comment = 0;
+                profile.Elect = 0;
+                profile.Fans = 0;
+                profile.MicroBoUrl = "";
+                profile.Reprinted = 0;
+                profile.Start = 1;
+                profile.AddTime = DateTime.Now;
+                mll.GetInsert(profile);
             }
-            M_UserInfo _MUserInfo_dt = userInfo;//当前用户
-            M_Uinfo _M_Uinfo_dt = ull.GetUserBaseByuserid(_MUserInfo_dt.UserID);
+            M_Uinfo userBase = ull.GetUserBaseByuserid(userInfo.UserID);
             string str_Show=string.Empty;
-            if (!string.IsNullOrEmpty(_M_Uinfo_dt.HoneyName.Trim()))//如果存在真实姓名
+            if (!string.IsNullOrEmpty(userBase.HoneyName.Trim()))//如果存在真实姓名
             {
-                str_Show = _M_Uinfo_dt.HoneyName;                
+                str_Show = userBase.HoneyName;                
             }
             else
             {
-                str_Show = _MUserInfo_dt.UserName;
+                str_Show = userInfo.UserName;
             }
-            logtxt.Text = str_Show+","+getnowkil()+" [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";  //显示登录信息
+            logtxt.Text = str_Show+","+GetGreeting()+" [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";  //显示登录信息
                 sear_input.Attributes.Add("onFocus=this.value", "");
             txt_Content.Attributes.Add("onmousemove", "javascript:showinput();");
             txt_Content.Attributes.Add("oninit", "javascript:showinput();");
             txt_Content.Attributes.Add("onkeyup", "javascript:showinput();");
             txt_Content.Attributes.Add("onkeydown", "javascript:showinput();");
             txt_Content.Attributes.Add("onblur", "javascript:showinput();");
-            string DefaultCity = _M_Uinfo_dt.County;//设置默认城市
+            string DefaultCity = userBase.County;//设置默认城市
             if (DefaultCity == "")//如果未设置，则默认这[南昌]
                 DefaultCity = "南昌";
             if (Request.QueryString["CityName"]!= null)//有GET参传递，则获取
@@ -152,18 +151,18 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
             pp.AllowPaging = true;
             pp.PageSize = 20;//每页是20条内容
             int countMod = dt_topic.Rows.Count % pp.PageSize;//取出当前记录条数的模数
-            int countRecord = dt_topic.Rows.Count / pp.PageSize;
+            int pageCount = dt_topic.Rows.Count / pp.PageSize;
             if (countMod > 0)
             {
-                countRecord += 1;
+                pageCount += 1;
             }
             if (CurrPage <= 0)
             {
                 pp.CurrentPageIndex = 0;
             }
-            else if (CurrPage >= countRecord)
+            else if (CurrPage >= pageCount)
             {
-                pp.CurrentPageIndex = countRecord - 1;
+                pp.CurrentPageIndex = pageCount - 1;
             }
             else
             {
@@ -224,7 +223,7 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
     }
 
     //自定义当前几点的提示
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if (DateTime.Now.Hour > 12 && DateTime.Now.Hour<=19)
         {
@@ -432,10 +431,9 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
         string[] arr = ico.Split('|');
         foreach (string a in arr)
         {
-            string b = a.ToString();
-            string[] c = b.Split(',');
-            string d = c[0].ToString().Replace("[", "\\[").Replace("]", "\\]");
-            string e = c[1].ToString();
+            string[] c = a.Split(',');
+            string d = c[0].Replace("[", "\\[").Replace("]", "\\]");
+            string e = c[1];
             contents = Replace(contents, d, @"<img src=""/App_Themes/Microblog/images/" + e + @"""  />");
             Match match = null;
             try
@@ -494,8 +492,8 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
     public string GetLink(string Inputer, string id)
     {
         B_Microb mbbind = new B_Microb();//实例化微博基类
-        M_UserInfo mbtype = ull.GetUserByUserID(DataConverter.CLng(Inputer));
-        string mtype = ""+(mbtype != null ? mbtype.UserName : "");
+        M_UserInfo inputerUser = ull.GetUserByUserID(DataConverter.CLng(Inputer));
+        string inputerName = ""+(inputerUser != null ? inputerUser.UserName : "");
         M_Mbtopic dt = tll.GetSelect(DataConverter.CLng(id));
         string forTitle = "";
         string id_type = "";
@@ -523,7 +521,7 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
         {
             msg = "<a href='javascript:void(0)' onclick=\"if(confirm('你确定要删除吗？')){g_del('" + id + "');}\">删除</a>";
         }
-        return msg + " <a href='javascript:void(0)' onclick=\"addCon('"+BaseClass.JsArg(replacebr(forTitle))+"','" + id +"','" + BaseClass.JsArg(id_type) + "','1')\" style=\"color: #39F\">转发</a>(<a href='ShowMicrob.aspx?id=" + dt.id + "'>"+dt.Sendto+"</a>)<font color=\"#CCCCCC\">|</font> <a href='javascript:void(0)' onclick=\"addCon('对" + mtype + "说：','" + id + "','','3')\">评论</a>(<a href='Comment.aspx?id=" + dt.id+"'>"+(dt != null ? dt.Comment.ToString() : "0")+"</a>)";
+        return msg + " <a href='javascript:void(0)' onclick=\"addCon('"+BaseClass.JsArg(replacebr(forTitle))+"','" + id +"','" + BaseClass.JsArg(id_type) + "','1')\" style=\"color: #39F\">转发</a>(<a href='ShowMicrob.aspx?id=" + dt.id + "'>"+dt.Sendto+"</a>)<font color=\"#CCCCCC\">|</font> <a href='javascript:void(0)' onclick=\"addCon('对" + inputerName + "说：','" + id + "','','3')\">评论</a>(<a href='Comment.aspx?id=" + dt.id+"'>"+(dt != null ? dt.Comment.ToString() : "0")+"</a>)";
     }
     //转发的时候滤掉特殊字符  
     private static string replacebr(string content)
@@ -541,10 +539,10 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
 
     public void BindPeo()
     {
-        DataTable dt_topic = mll.GetSelectByFans(10);
-        if (dt_topic != null && dt_topic.Rows.Count > 0)
+        DataTable dt_user = mll.GetSelectByFans(10);
+        if (dt_user != null && dt_user.Rows.Count > 0)
         {
-            Repeater3.DataSource = dt_topic.DefaultView;
+            Repeater3.DataSource = dt_user.DefaultView;
             Repeater3.DataBind();
         }
     }
