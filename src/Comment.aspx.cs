@@ -28,50 +28,50 @@ public partial class t_Comment : System.Web.UI.Page
         {
             BindPeo();
             liSite.Text = "<a href='" + SiteConfig.SiteInfo.SiteUrl + "'>" + SiteConfig.SiteInfo.SiteName + "首页</a>";
-            string name = "";
+            string currentCity = "";
             if (ull.CheckLogin())
             {
                 M_UserInfo loginUser = ull.GetLogin();
                 M_Uinfo baseInfo = ull.GetUserBaseByuserid((loginUser.UserID));
-                name = baseInfo.County;
+                currentCity = baseInfo.County;
                 string hunName = "";
                 if (!string.IsNullOrEmpty(baseInfo.HoneyName.Trim()))
                     hunName = baseInfo.HoneyName;
                 else
                     hunName = loginUser.UserName;
-                logtxt.Text = hunName + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+                logtxt.Text = hunName + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
             }	
 	    
-            int ids = DataConverter.CLng(Request.QueryString["id"]);
-            M_Mbtopic k = tll.GetSelect(ids);
-            if (k != null)
+            int id = DataConverter.CLng(Request.QueryString["id"]);
+            M_Mbtopic microBlog = tll.GetSelect(id);
+            if (microBlog != null)
             {
-                M_UserInfo bb = ull.GetUserIDByUserName(k.Inputer);
-                if (bb != null)
+                M_UserInfo uinfo = ull.GetUserIDByUserName(microBlog.Inputer);
+                if (uinfo != null)
                 {
-                    M_Uinfo wb = ull.GetUserBaseByuserid(bb.UserID);
-                    Image1.ImageUrl = wb.UserFace;
+                    M_Uinfo userBase = ull.GetUserBaseByuserid(uinfo.UserID);
+                    Image1.ImageUrl = userBase.UserFace;
                 }
-                bTopic.Text = k.Content;
-                liSendto.Text = k.Comment.ToString();
+                bTopic.Text = microBlog.Content;
+                liSendto.Text = microBlog.Comment.ToString();
                 BindMyMicrob();
                 string hfForCon = "", rerurnHfForCon = "";
-                if (k.ForId > 0)
+                if (microBlog.ForId > 0)
                 {
-                    M_Mbtopic model = tll.GetSelect(k.ForId);
-                    if (model != null && k.id > 0)
+                    M_Mbtopic model = tll.GetSelect(microBlog.ForId);
+                    if (model != null && microBlog.id > 0)
                         hfForCon = "<font color=gray>转发 <strong>" + model.Inputer + "：</strong>" + (model.Content.Length > 50 ? model.Content.Substring(0, 50) + "......" : model.Content) + "</font>";
-                    rerurnHfForCon = " || @" + k.Inputer + "：" + k.Content;
+                    rerurnHfForCon = " || @" + microBlog.Inputer + "：" + microBlog.Content;
                 }
                 else
                 {
-                    hfForCon = "<font color=gray>转发 <strong>" + k.Inputer + "：</strong>" + (k.Content.Length > 50 ? k.Content.Substring(0, 50) + "......" : k.Content) + "</font>";
+                    hfForCon = "<font color=gray>转发 <strong>" + microBlog.Inputer + "：</strong>" + (microBlog.Content.Length > 50 ? microBlog.Content.Substring(0, 50) + "......" : microBlog.Content) + "</font>";
                 }
-                M_UserInfo uu = ull.GetUserByUserID(k.MbID);
-                string username = uu != null ? uu.UserName : "";
-                liLink.Text = "<a href='javascript:void(0)' onclick=\"addCon('" + HttpUtility.JavaScriptStringEncode(hfForCon) + "','" + ids + "','" + HttpUtility.JavaScriptStringEncode(rerurnHfForCon) + "','1')\" style=\"color: #39F\"> 转发</a><font color=\"#CCCCCC\">|</font><a href='javascript:void(0)' onclick=\"addCon('对" + HttpUtility.JavaScriptStringEncode(username) + "说：','" + ids + "','','3')\"  style=\"color: #39F\"> 评论</a>";
+                M_UserInfo author = ull.GetUserByUserID(microBlog.MbID);
+                string username = author != null ? author.UserName : "";
+                liLink.Text = "<a href='javascript:void(0)' onclick=\"addCon('" + HttpUtility.JavaScriptStringEncode(hfForCon) + "','" + id + "','" + HttpUtility.JavaScriptStringEncode(rerurnHfForCon) + "','1')\" style=\"color: #39F\"> 转发</a><font color=\"#CCCCCC\">|</font><a href='javascript:void(0)' onclick=\"addCon('对" + HttpUtility.JavaScriptStringEncode(username) + "说：','" + id + "','','3')\"  style=\"color: #39F\"> 评论</a>";
 
-                liCom.Text = " <input id='btnCom_" + ids + "' type='button' value='转发' onclick=\"g_Dile('" + k.MbID + "','" + k.ForId + "','" + ids + "')\" />";
+                liCom.Text = " <input id='btnCom_" + id + "' type='button' value='转发' onclick=\"g_Dile('" + microBlog.MbID + "','" + microBlog.ForId + "','" + id + "')\" />";
             }
             DataTable dt = ull.HouseUser(7);
             if (dt != null)
@@ -84,9 +84,9 @@ public partial class t_Comment : System.Web.UI.Page
                 Repeater1.DataBind();
                 dt.Dispose();
             }
-            if (name == "")
-                name = "南昌";
-            BindCityHot(name);
+            if (currentCity == "")
+                currentCity = "南昌";
+            BindCityHot(currentCity);
             BindTheme();
         }
         GC.Collect();
@@ -115,10 +115,10 @@ public partial class t_Comment : System.Web.UI.Page
             pds.AllowPaging = true;
 
             pds.PageSize = 7;
-            int tmp = dt.Rows.Count % pds.PageSize;
+            int remainder = dt.Rows.Count % pds.PageSize;
             int PCount = dt.Rows.Count / pds.PageSize;
 
-            if (tmp > 0)
+            if (remainder > 0)
             {
                 PCount = PCount + 1;
             }
@@ -256,9 +256,9 @@ public partial class t_Comment : System.Web.UI.Page
         string[] reFaceArray = reFace.Split('|');
         foreach (string mo in reFaceArray)
         {
-            string[] mos = mo.ToString().Split(',');
-            string oldtxt = mos[0].ToString().Replace("[", "\\[").Replace("]", "\\]");
-            string totxt = mos[1].ToString();
+            string[] mos = mo.Split(',');
+            string oldtxt = mos[0].Replace("[", "\\[").Replace("]", "\\]");
+            string totxt = mos[1];
             content = Replace(content, oldtxt, "<img src=\"/App_Themes/Microblog/images/" + totxt + "\"/>");
             Match m = null;
             try
@@ -296,15 +296,15 @@ public partial class t_Comment : System.Web.UI.Page
 
     public string GetLink(string UserID, string id)
     {
-        string exc = "";
+        string link = "";
         if (ull.GetLogin() != null && ull.GetLogin().UserID > 0 && ull.GetLogin().UserID == DataConverter.CLng(UserID))
         {
-            exc = "<a href='javascript:void(0)' onclick='Delping(" + id + ")'><font color='gray'>删除</font></a>&nbsp;&nbsp;<font color='gray'>|</font>&nbsp;&nbsp;<a href='javascript:void(0)' onclick=\"Show('" + id + "')\"><font color='gray'>回复</font></a>";
+            link = "<a href='javascript:void(0)' onclick='Delping(" + id + ")'><font color='gray'>删除</font></a>&nbsp;&nbsp;<font color='gray'>|</font>&nbsp;&nbsp;<a href='javascript:void(0)' onclick=\"Show('" + id + "')\"><font color='gray'>回复</font></a>";
         }
         else {
-            exc = "<font color='gray'>删除</font>&nbsp;&nbsp;<font color='gray'>|</font>&nbsp;&nbsp;<a href='javascript:void(0)' onclick=\"Show('" + id + "')\"><font color='gray'>回复</font></a>";
+            link = "<font color='gray'>删除</font>&nbsp;&nbsp;<font color='gray'>|</font>&nbsp;&nbsp;<a href='javascript:void(0)' onclick=\"Show('" + id + "')\"><font color='gray'>回复</font></a>";
         }
-        return exc;
+        return link;
 
     }
 
@@ -325,7 +325,7 @@ public partial class t_Comment : System.Web.UI.Page
         return ull.GetUserByUserID(DataConverter.CLng(userid)).UserName;
     }
 
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if (DateTime.Now.Hour > 12 && DateTime.Now.Hour <= 19)
         {

@@ -101,7 +101,7 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
                     username = userInfo.UserName;
                 }
                 this.logtxt.Text = (username 
-                            + ("," + (this.getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]")));
+                            + ("," + (this.GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]")));
             }
             int id = EvreTix.Common.DataConverter.CLng(Request.QueryString["id"]);
             EvreTix.Model.M_Mbtopic microBlog = this.tll.GetSelect(id);
@@ -117,13 +117,13 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
                 string view = "";
                 string cotent = "";
                 if ((microBlog.ForId > 0)) {
-                    EvreTix.Model.M_Mbtopic maximumMicroBlog = this.tll.GetSelect(microBlog.ForId);
-                    if (((maximumMicroBlog != null) 
+                    EvreTix.Model.M_Mbtopic originalMicroBlog = this.tll.GetSelect(microBlog.ForId);
+                    if (((originalMicroBlog != null) 
                                 && (microBlog.id > 0))) {
                         view = (("<font color=gray>转发 <strong>" 
-                                    + (maximumMicroBlog.Inputer 
+                                    + (originalMicroBlog.Inputer 
                                     + ("：</strong>" 
-                                    + ((maximumMicroBlog.Content.Length > 50) ? (maximumMicroBlog.Content.Substring(0, 50) + "......") : maximumMicroBlog.Content)))) 
+                                    + ((originalMicroBlog.Content.Length > 50) ? (originalMicroBlog.Content.Substring(0, 50) + "......") : originalMicroBlog.Content)))) 
                                     + "</font>");
                     }
                     cotent = ((" || @" 
@@ -136,8 +136,8 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
                                 + ((microBlog.Content.Length > 50) ? (microBlog.Content.Substring(0, 50) + "......") : microBlog.Content)))) 
                                 + "</font>");
                 }
-                EvreTix.Model.M_UserInfo ddx = this.ull.GetUserByUserID(microBlog.MbID);
-                string user = ((ddx != null) ? ddx.UserName : "");
+                EvreTix.Model.M_UserInfo author = this.ull.GetUserByUserID(microBlog.MbID);
+                string user = ((author != null) ? author.UserName : "");
                 this.liLink.Text = (("<a href=\'javascript:void(0)\' onclick=\"addCon(\'" 
                             + (JsArg(view) 
                             + ("\',\'" 
@@ -160,11 +160,11 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
             }
             System.Data.DataTable hottb = this.ull.HouseUser(7);
             if ((hottb != null)) {
-                System.Web.UI.WebControls.PagedDataSource objPds1 = new System.Web.UI.WebControls.PagedDataSource();
-                objPds1.AllowPaging = true;
-                objPds1.PageSize = 7;
-                objPds1.DataSource = hottb.DefaultView;
-                this.Repeater1.DataSource = objPds1;
+                System.Web.UI.WebControls.PagedDataSource objPds = new System.Web.UI.WebControls.PagedDataSource();
+                objPds.AllowPaging = true;
+                objPds.PageSize = 7;
+                objPds.DataSource = hottb.DefaultView;
+                this.Repeater1.DataSource = objPds;
                 this.Repeater1.DataBind();
                 hottb.Dispose();
             }
@@ -187,17 +187,17 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
             objPds.DataSource = dt.DefaultView;
             objPds.AllowPaging = true;
             objPds.PageSize = 7;
-            int tmode = (dt.Rows.Count % objPds.PageSize);
-            int tn = (dt.Rows.Count / objPds.PageSize);
-            if ((tmode > 0)) {
-                tn = (tn + 1);
+            int remainder = (dt.Rows.Count % objPds.PageSize);
+            int pageCount = (dt.Rows.Count / objPds.PageSize);
+            if ((remainder > 0)) {
+                pageCount = (pageCount + 1);
             }
             if ((CurrPage <= 0)) {
                 objPds.CurrentPageIndex = 0;
             }
             else {
-                if ((CurrPage >= tn)) {
-                    objPds.CurrentPageIndex = (tn - 1);
+                if ((CurrPage >= pageCount)) {
+                    objPds.CurrentPageIndex = (pageCount - 1);
                 }
                 else {
                     objPds.CurrentPageIndex = (CurrPage - 1);
@@ -286,24 +286,24 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
 
     protected string ShowIco(string id) {
         string message = this.tll.GetContents(id);
-        string AllPage = "[呵呵],smile.gif|[嘻嘻],tooth.gif|[哈哈],laugh.gif|[爱你],love.gif|[泪],sad.gif|[晕],dizzy.gif|[困],sleepy.gif|[汗],sweat.gif|[怒],angry.gif|[哼],hate.gif|[抓狂],crazy.gif|[蛋糕],cake.gif|[咖啡],cafe_org.gif|[伤心],unheart.gif|[下雨],rain.gif|[猪头],pig.gif|[月亮],moon.gif|[冰棍],ice.gif|[帽子],hat_org.gif|[干杯],cheer.gif|[礼花],bingo_org.gif|[微风],wind_org.gif|[雨伞],umb_org.gif|[电视机],tv_org.gif|[星],star_org.gif|[话筒],star_org.gif|[音乐],music_org.gif|[电影],movie_org.gif|[唱歌],ktv_org.gif|[房子],house_org.gif|[足球],football.gif|[阴天],dark_org.gif";
-        string[] aAllPage = AllPage.Split('|');
-        foreach (string t in aAllPage) {
-            string[] aPage = t.Split(',');
-            string aPage0 = aPage[0].Replace("[", "\\[").Replace("]", "\\]");
-            string aPage1 = aPage[1];
-            message = this.Replace(message, aPage0, ("<img src=\"/App_Themes/Microblog/images/" 
-                            + (aPage1 + "\"  />")));
+        string FaceList = "[呵呵],smile.gif|[嘻嘻],tooth.gif|[哈哈],laugh.gif|[爱你],love.gif|[泪],sad.gif|[晕],dizzy.gif|[困],sleepy.gif|[汗],sweat.gif|[怒],angry.gif|[哼],hate.gif|[抓狂],crazy.gif|[蛋糕],cake.gif|[咖啡],cafe_org.gif|[伤心],unheart.gif|[下雨],rain.gif|[猪头],pig.gif|[月亮],moon.gif|[冰棍],ice.gif|[帽子],hat_org.gif|[干杯],cheer.gif|[礼花],bingo_org.gif|[微风],wind_org.gif|[雨伞],umb_org.gif|[电视机],tv_org.gif|[星],star_org.gif|[话筒],star_org.gif|[音乐],music_org.gif|[电影],movie_org.gif|[唱歌],ktv_org.gif|[房子],house_org.gif|[足球],football.gif|[阴天],dark_org.gif";
+        string[] aFaceList = FaceList.Split('|');
+        foreach (string t in aFaceList) {
+            string[] aFace = t.Split(',');
+            string faceCode = aFace[0].Replace("[", "\\[").Replace("]", "\\]");
+            string faceImage = aFace[1];
+            message = this.Replace(message, faceCode, ("<img src=\"/App_Themes/Microblog/images/" 
+                            + (faceImage + "\"  />")));
             System.Text.RegularExpressions.Match _match = null;
             try {
                 System.Text.RegularExpressions.Regex exp = new System.Text.RegularExpressions.Regex("\\[video\\](?<protocol>https?|ftp)://(?<domain>[-A-Z0-9.]+)(?<file>/[-A-Z0-9+&@#/%=~_|!:,.;]*)?(?<parameters>\\?[A-Z0-9+&@#/%=~_|!:,.;]*)?\\[/video\\]", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 _match = exp.Match(message);
                 if (_match.Success) {
                     string url = _match.Value.Replace("[video]", "").Replace("[/video]", "");
-                    string urlx = ((("<br /><EMBED class=embedCL type=application/x-shockwave-flash pluginspage=http://www.macromedia.com/go/getflashplayer src=" 
+                    string embedHtml = ((("<br /><EMBED class=embedCL type=application/x-shockwave-flash pluginspage=http://www.macromedia.com/go/getflashplayer src=" 
                                     + (url + " allowFullScreen=\"true\" quality=\"high\" width=\"360px\" height=\"280px\" FlashVars=\"vcastr_file=" 
                                     + (url + "\"></EMBED>")))));
-                    message = message.Replace(_match.Value, urlx);
+                    message = message.Replace(_match.Value, embedHtml);
                 }
             }
             catch (System.ArgumentException) {
@@ -327,39 +327,39 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
         return this.ull.GetUserBaseByuserid(this.ull.GetUserIDByUserName(username).UserID).UserFace.Replace("~", "");
     }
 
-    public string GetLink(string Inputer, string id) {
+    public string GetLink(string userid, string id) {
         EvreTix.BLL.B_Microb mll = new EvreTix.BLL.B_Microb();
-        EvreTix.Model.M_UserInfo ddx = this.ull.GetUserByUserID(EvreTix.Common.DataConverter.CLng(Inputer));
-        string user = ((ddx != null) ? ddx.UserName : "");
+        EvreTix.Model.M_UserInfo author = this.ull.GetUserByUserID(EvreTix.Common.DataConverter.CLng(userid));
+        string user = ((author != null) ? author.UserName : "");
         if (mll.CheckLogin()) {
             int forcommed = 0;
-            if ((this.tll.IsUserMircobo(Inputer) == "1")) {
-                EvreTix.Model.M_Mbtopic MaximumMicroBlog = this.tll.GetSelect(EvreTix.Common.DataConverter.CLng(id));
+            if ((this.tll.IsUserMircobo(userid) == "1")) {
+                EvreTix.Model.M_Mbtopic microBlog = this.tll.GetSelect(EvreTix.Common.DataConverter.CLng(id));
                 //評論條數
-                int Comment = MaximumMicroBlog.Comment;
+                int Comment = microBlog.Comment;
                 string view = "";
                 string cotent = "";
-                if (((MaximumMicroBlog != null) 
-                            && (MaximumMicroBlog.id > 0))) {
-                    if ((MaximumMicroBlog.ForId > 0)) {
-                        EvreTix.Model.M_Mbtopic maximumMicroBlog = this.tll.GetSelect(MaximumMicroBlog.ForId);
-                        if (((maximumMicroBlog != null) 
-                                    && (maximumMicroBlog.id > 0))) {
-                            forcommed = maximumMicroBlog.Sendto;
+                if (((microBlog != null) 
+                            && (microBlog.id > 0))) {
+                    if ((microBlog.ForId > 0)) {
+                        EvreTix.Model.M_Mbtopic originalMicroBlog = this.tll.GetSelect(microBlog.ForId);
+                        if (((originalMicroBlog != null) 
+                                    && (originalMicroBlog.id > 0))) {
+                            forcommed = originalMicroBlog.Sendto;
                             view = (("<font color=gray>转发 <strong>" 
-                                        + (maximumMicroBlog.Inputer 
+                                        + (originalMicroBlog.Inputer 
                                         + ("：</strong>" 
-                                        + ((maximumMicroBlog.Content.Length > 50) ? (maximumMicroBlog.Content.Substring(0, 50) + "......") : maximumMicroBlog.Content)))) 
+                                        + ((originalMicroBlog.Content.Length > 50) ? (originalMicroBlog.Content.Substring(0, 50) + "......") : originalMicroBlog.Content)))) 
                                         + "</font>");
                         }
                         cotent = ((" || @" 
-                                    + (MaximumMicroBlog.Inputer + ("：" + MaximumMicroBlog.Content))));
+                                    + (microBlog.Inputer + ("：" + microBlog.Content))));
                     }
                     else {
                         view = (("<font color=gray>转发 <strong>" 
-                                    + (MaximumMicroBlog.Inputer 
+                                    + (microBlog.Inputer 
                                     + ("：</strong>" 
-                                    + ((MaximumMicroBlog.Content.Length > 50) ? (MaximumMicroBlog.Content.Substring(0, 50) + "......") : MaximumMicroBlog.Content)))) 
+                                    + ((microBlog.Content.Length > 50) ? (microBlog.Content.Substring(0, 50) + "......") : microBlog.Content)))) 
                                     + "</font>");
                     }
                 }
@@ -370,9 +370,9 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
                             + ("\',\'" 
                             + (JsArg(cotent) 
                             + ("\',\'1\')\"> 转发(<a href=\'ShowMicrob.aspx?id=" 
-                            + (MaximumMicroBlog.id 
+                            + (microBlog.id 
                             + ("\'>" 
-                            + (MaximumMicroBlog.Sendto 
+                            + (microBlog.Sendto 
                             + ("</a>)</a>&nbsp;<font color=\"#CCCCCC\">|</font><a href=\'javascript:void(0)\' onclick=\"addCon(\'对" 
                             + (JsArg(user) 
                             + ("说：\',\'" 
@@ -423,7 +423,7 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
                         + (Server.UrlEncode(this.sear_input.Text) + "\';</script>")));
     }
 
-    protected string getnowkil() {
+    protected string GetGreeting() {
         if ((System.DateTime.Now.Hour > 12)) {
             if ((System.DateTime.Now.Hour <= 19)) {
                 return "下午好";

@@ -42,60 +42,59 @@ public partial class t_pinglun : System.Web.UI.Page
             //增加自己的微薄
             if (mll.GetSelectUserid(userInfo.UserID) == null || mll.GetSelectUserid(userInfo.UserID).id <= 0)
             {
-                EvreTix.Model.M_Microb hddd = new EvreTix.Model.M_Microb();
-                hddd.UserId = userInfo.UserID;
-                hddd.Keywords = "";
-                hddd.MbAdd = "";
-                hddd.MbContent = "";
-                hddd.Mbtitle = userInfo.UserName + "正在使用" + SiteConfig.SiteInfo.SiteName + "微博";
-                hddd.Record = "";
-                hddd.Description = "";
-                hddd.Attention = 0;
-                hddd.BlogURL = "";
-                hddd.Certification = 0;
-                hddd.Comment = 0;
-                hddd.Elect = 0;
-                hddd.Fans = 0;
-                hddd.MicroBoUrl = "";
-                hddd.Reprinted = 0;
-                hddd.Start = 1;
-                hddd.AddTime = DateTime.Now;
-                mll.GetInsert(hddd);
+                EvreTix.Model.M_Microb newMicrob = new EvreTix.Model.M_Microb();
+                newMicrob.UserId = userInfo.UserID;
+                newMicrob.Keywords = "";
+                newMicrob.MbAdd = "";
+                newMicrob.MbContent = "";
+                newMicrob.Mbtitle = userInfo.UserName + "正在使用" + SiteConfig.SiteInfo.SiteName + "微博";
+                newMicrob.Record = "";
+                newMicrob.Description = "";
+                newMicrob.Attention = 0;
+                newMicrob.BlogURL = "";
+                newMicrob.Certification = 0;
+                newMicrob.Comment = 0;
+                newMicrob.Elect = 0;
+                newMicrob.Fans = 0;
+                newMicrob.MicroBoUrl = "";
+                newMicrob.Reprinted = 0;
+                newMicrob.Start = 1;
+                newMicrob.AddTime = DateTime.Now;
+                mll.GetInsert(newMicrob);
             }
             //text内容清空
             sear_input.Attributes.Add("onFocus=this.value", "");
             lblName.Text = userInfo.UserName;
-            M_Uinfo hihi = ull.GetUserBaseByuserid(userInfo.UserID);
+            M_Uinfo userBase = ull.GetUserBaseByuserid(userInfo.UserID);
             string HoneyName = "";
-            if (hihi.HoneyName != null && hihi.HoneyName != "")
+            if (userBase.HoneyName != null && userBase.HoneyName != "")
             {
-                lblName.Text = hihi.HoneyName;
-                HoneyName = hihi.HoneyName;
+                lblName.Text = userBase.HoneyName;
+                HoneyName = userBase.HoneyName;
             }
             else
             {
                 lblName.Text = userInfo.UserName;
                 HoneyName = userInfo.UserName;
             }
-            logtxt.Text = HoneyName + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
-            userface.ImageUrl = hihi.UserFace;
-            lblAddress.Text = HttpUtility.HtmlEncode(hihi.Province) + "   " + HttpUtility.HtmlEncode(hihi.County);
-            int tid = userInfo.UserID;
-            microb = mll.GetSelectUserid(tid);
+            logtxt.Text = HoneyName + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+            userface.ImageUrl = userBase.UserFace;
+            lblAddress.Text = HttpUtility.HtmlEncode(userBase.Province) + "   " + HttpUtility.HtmlEncode(userBase.County);
+            microb = mll.GetSelectUserid(userInfo.UserID);
             Fans.Text = microb.Fans.ToString();
             Attention.Text = microb.Attention.ToString();
             Allnum.Text = mll.Select_Unum(userInfo.UserName).ToString();
             //绑定评论
-            int nn;
+            int type;
             if (string.IsNullOrEmpty(Request.QueryString["Type"]))
             {
-                nn = 0;
+                type = 0;
             }
             else
             {
-                nn = DataConverter.CLng(Request.QueryString["Type"]);
+                type = DataConverter.CLng(Request.QueryString["Type"]);
             }
-            Bind(nn);
+            Bind(type);
             BindThemeHot();
         }
     }
@@ -104,15 +103,15 @@ public partial class t_pinglun : System.Web.UI.Page
     /// <summary>
     /// 绑定
     /// </summary>
-    /// <param name="nnn">搜索为0 访问为1</param>
-    private void Bind(int nnn)
+    /// <param name="type">搜索为0 访问为1</param>
+    private void Bind(int type)
     {
-        mbcomment.UpdateIsRead(ull.GetLogin().UserID,1,nnn);
+        mbcomment.UpdateIsRead(ull.GetLogin().UserID,1,type);
         int CPage;
         CPage = DataConverter.CLng(Request.QueryString["CurrPage"]);
         string typeParam = HttpUtility.UrlEncode(Request.QueryString["Type"]);
         DataTable dt = new DataTable();
-        if (nnn == 0)
+        if (type == 0)
         {
             dt = mbcomment.GetSelectByUserAndType(ull.GetLogin().UserID, 0, -1);
         }
@@ -226,7 +225,7 @@ public partial class t_pinglun : System.Web.UI.Page
         }
     }
 
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if (DateTime.Now.Hour > 12 && DateTime.Now.Hour <= 19)
         {
@@ -262,22 +261,22 @@ public partial class t_pinglun : System.Web.UI.Page
     public string GetLastMob(string userid)
     {
         M_Mbtopic model = tll.GetSelect_userid(DataConverter.CLng(userid));
-        string ss = "";
+        string content = "";
         if (model != null && model.id > 0)
         {
-            ss = Regex.Replace(model.Content, "<EMBED(.*?)</EMBED>", "");
-            if (ss.Length <= 7)
+            content = Regex.Replace(model.Content, "<EMBED(.*?)</EMBED>", "");
+            if (content.Length <= 7)
             {
-                return ss;
+                return content;
             }
             else
             {
-                return ss.Substring(0, 7) + "...";
+                return content.Substring(0, 7) + "...";
             }
         }
         else
         {
-            return ss;
+            return content;
         }
     }
 
@@ -296,16 +295,16 @@ public partial class t_pinglun : System.Web.UI.Page
 
     public string GetLink(string id, string userid)
     {
-        string ss = "";
+        string link = "";
         if (ull.GetLogin() != null && ull.GetLogin().UserID > 0 && ull.GetLogin().UserID == DataConverter.CLng(userid))
         {
-            ss = "<a href='javascript:void(0)' onclick='Delping(" + id + ")'>删除</a>&nbsp;&nbsp;|&nbsp;&nbsp;<a href='javascript:void(0)' onclick=\"Show('" + id + "')\">回复</a>";
+            link = "<a href='javascript:void(0)' onclick='Delping(" + id + ")'>删除</a>&nbsp;&nbsp;|&nbsp;&nbsp;<a href='javascript:void(0)' onclick=\"Show('" + id + "')\">回复</a>";
         }
         else
         {
-            ss = "<font color='gray'>删除</font>&nbsp;&nbsp;|&nbsp;&nbsp;<a href='javascript:void(0)' onclick=\"Show('" + id + "')\">回复</a>";
+            link = "<font color='gray'>删除</font>&nbsp;&nbsp;|&nbsp;&nbsp;<a href='javascript:void(0)' onclick=\"Show('" + id + "')\">回复</a>";
         }
-        return ss;
+        return link;
     }
 
 
@@ -316,42 +315,42 @@ public partial class t_pinglun : System.Web.UI.Page
     /// <returns></returns>
     public string GetBords(string id)
     {
-        M_MbComment hihi = mbcomment.GetSelect(DataConverter.CLng(id));
-        M_Mbtopic hihi2 = tll.GetSelect(hihi.TipId);
-        string ss = "";
-        if (hihi != null && hihi.ID > 0)
+        M_MbComment comment = mbcomment.GetSelect(DataConverter.CLng(id));
+        M_Mbtopic microBlog = tll.GetSelect(comment.TipId);
+        string owner = "";
+        if (comment != null && comment.ID > 0)
         {
             //type0是微博 1是评论
-            if (hihi.Type == 0 && hihi2 != null && hihi2.id > 0)
+            if (comment.Type == 0 && microBlog != null && microBlog.id > 0)
             {
-                if (ull.GetLogin() != null && ull.GetLogin().UserID > 0 && hihi2.Inputer == ull.GetLogin().UserName)
+                if (ull.GetLogin() != null && ull.GetLogin().UserID > 0 && microBlog.Inputer == ull.GetLogin().UserName)
                 {
-                    ss = "我";
+                    owner = "我";
                 }
                 else
                 {
-                    M_UserInfo mmm = ull.GetUserIDByUserName(hihi2.Inputer);
-                    if (mmm != null && mmm.UserID > 0)
+                    M_UserInfo uinfo = ull.GetUserIDByUserName(microBlog.Inputer);
+                    if (uinfo != null && uinfo.UserID > 0)
                     {
-                        ss = "<a href='UserInfo/info_MyWeibo.aspx?uid=" + mmm.UserID + "'>" + hihi2.Inputer + "</a>";
+                        owner = "<a href='UserInfo/info_MyWeibo.aspx?uid=" + uinfo.UserID + "'>" + microBlog.Inputer + "</a>";
                     }
                     else
                     {
-                        ss = hihi2.Inputer;
+                        owner = microBlog.Inputer;
                     }
                 }
-                return "<div style=\"border:1px solid #999;margin-left:5px;width:80%; padding:5px;float:right\"> <ul class=\"ullist\" style=\"margin-top:3px\"><li  style=\"width:100%; float:left\">&nbsp;&nbsp;评论" + ss + "的微博：" + hihi2.Content + "</li>";
+                return "<div style=\"border:1px solid #999;margin-left:5px;width:80%; padding:5px;float:right\"> <ul class=\"ullist\" style=\"margin-top:3px\"><li  style=\"width:100%; float:left\">&nbsp;&nbsp;评论" + owner + "的微博：" + microBlog.Content + "</li>";
             }
-            M_MbComment hihi3 = mbcomment.GetSelect(hihi.ParentID);
-            if (hihi3 != null && ull.GetLogin() != null && ull.GetLogin().UserID > 0 && hihi3.UserId == ull.GetLogin().UserID)
+            M_MbComment parentComment = mbcomment.GetSelect(comment.ParentID);
+            if (parentComment != null && ull.GetLogin() != null && ull.GetLogin().UserID > 0 && parentComment.UserId == ull.GetLogin().UserID)
             {
-                ss = "我";
+                owner = "我";
             }
             else
             {
-                ss = "<a href='UserInfo/info_MyWeibo.aspx?uid=" + hihi3.UserId + "'>" + ull.GetUserByUserID(hihi3.UserId).UserName + "</a>";
+                owner = "<a href='UserInfo/info_MyWeibo.aspx?uid=" + parentComment.UserId + "'>" + ull.GetUserByUserID(parentComment.UserId).UserName + "</a>";
             }
-            return "<div style=\"border:1px solid #999;margin-left:5px;width:80%; padding:5px;float:right\"> <ul class=\"ullist\" style=\"margin-top:3px\"><li  style=\"width:100%; float:left\">&nbsp;&nbsp;回复" + ss + "的评论：" + hihi3.Content + "</li>";
+            return "<div style=\"border:1px solid #999;margin-left:5px;width:80%; padding:5px;float:right\"> <ul class=\"ullist\" style=\"margin-top:3px\"><li  style=\"width:100%; float:left\">&nbsp;&nbsp;回复" + owner + "的评论：" + parentComment.Content + "</li>";
         }
         else
             return "";
@@ -390,8 +389,8 @@ public partial class t_pinglun : System.Web.UI.Page
         if (ull.CheckLogin())
         {
             M_UserInfo user = ull.GetLogin();
-            EvreTix.Model.M_UserFriendTable hihi = buserfriend.GetUserFriendByUserIDAndFriendID(user.UserID, DataConverter.CLng(userid));
-            if (hihi != null && hihi.ID > 0)
+            EvreTix.Model.M_UserFriendTable userFriend = buserfriend.GetUserFriendByUserIDAndFriendID(user.UserID, DataConverter.CLng(userid));
+            if (userFriend != null && userFriend.ID > 0)
             {
                 return "<a href='javascript:void(0)'  onclick='Attionss(1," + userid + ",2," + user.UserID + ")'>取消关注</a>";
             }
