@@ -43,17 +43,17 @@ public partial class Microb_Attation : System.Web.UI.Page
             #endregion
             sear_input.Attributes.Add("onFocus=this.value", "");
             M_UserInfo mu = ull.GetLogin();
-            M_Uinfo address = ull.GetUserBaseByuserid(mu.UserID);
-            string vb = "";
-            if (address.HoneyName != "" && address.HoneyName != null)
+            M_Uinfo baseInfo = ull.GetUserBaseByuserid(mu.UserID);
+            string displayName = "";
+            if (baseInfo.HoneyName != "" && baseInfo.HoneyName != null)
             {
-                vb = address.HoneyName;
+                displayName = baseInfo.HoneyName;
             }
             else
             {
-                vb = mu.UserName;
+                displayName = mu.UserName;
             }
-            logtxt.Text = HttpUtility.HtmlEncode(vb) + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+            logtxt.Text = HttpUtility.HtmlEncode(displayName) + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
 
             #region
             M_Uinfo uinfo = ull.GetUserBaseByuserid(uidinfo.UserID);
@@ -74,7 +74,7 @@ public partial class Microb_Attation : System.Web.UI.Page
                 {
                     titles = HttpUtility.HtmlEncode(uinfo.HoneyName) + "&nbsp;U";
                 }
-                vb = uinfo.HoneyName;
+                displayName = uinfo.HoneyName;
             }
             else
             {
@@ -82,7 +82,7 @@ public partial class Microb_Attation : System.Web.UI.Page
                 {
                     titles = HttpUtility.HtmlEncode(uidinfo.UserName) + "&nbsp;U";
                 }
-                vb = uidinfo.UserName;
+                displayName = uidinfo.UserName;
             }
             ///是否带入UID
             if (uid > 0)
@@ -131,16 +131,16 @@ public partial class Microb_Attation : System.Web.UI.Page
             BindPeo(); //谁听我说      
 
             //友情推荐
-            DataTable Rinfo1 = ull.HouseUser(7);
-            if (Rinfo1 != null)
+            DataTable dt = ull.HouseUser(7);
+            if (dt != null)
             {
                 PagedDataSource PDS = new PagedDataSource();
                 PDS.AllowPaging = true;
                 PDS.PageSize = 7;
-                PDS.DataSource = Rinfo1.DefaultView;
+                PDS.DataSource = dt.DefaultView;
                 Repeater2.DataSource = PDS;
                 Repeater2.DataBind();
-                Rinfo1.Dispose();
+                dt.Dispose();
             }
         }
     }
@@ -164,10 +164,10 @@ public partial class Microb_Attation : System.Web.UI.Page
             userid = DataConverter.CLng(this.ViewState["userid"].ToString());
         }
         ///获取当前用户所有关注人员
-        List<M_UserFriendTable> andInfo = buserfriend.GetUserFriendByUserIDs(userid);
-        if (andInfo != null&&andInfo.Count>0)
+        List<M_UserFriendTable> friendList = buserfriend.GetUserFriendByUserIDs(userid);
+        if (friendList != null&&friendList.Count>0)
         {
-            foreach (M_UserFriendTable mt in andInfo)
+            foreach (M_UserFriendTable mt in friendList)
             {
                 if (mt.FriendID != 0 && mt.FriendID == DataConverter.CLng(id))
                 {
@@ -259,7 +259,7 @@ public partial class Microb_Attation : System.Web.UI.Page
     /// <summary>
     /// 上午 下午 凌晨 中午好
     /// </summary>
-    protected string getnowkil()
+    protected string GetGreeting()
     {
         if (System.DateTime.Now.Hour > 12 && System.DateTime.Now.Hour <= 19) return "下午好";
         if (System.DateTime.Now.Hour < 12 && System.DateTime.Now.Hour > 5) return "上午好";
@@ -341,8 +341,7 @@ public partial class Microb_Attation : System.Web.UI.Page
         M_Microb microbInfo = mll.GetSelectUserid(DataConverter.CLng(UserId));
         if (type == "1")
         {
-            int fannums = microbInfo.Attention;
-            return fannums.ToString();
+            return microbInfo.Attention.ToString();
         }
         else
         {

@@ -76,7 +76,7 @@ public partial class Microb_info_Letter : System.Web.UI.Page
                 lblName.Text = Uinfo.UserName;
                 strName = Uinfo.UserName;
             }
-            logtxt.Text = HttpUtility.HtmlEncode(strName) + "," + getnowkil() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
+            logtxt.Text = HttpUtility.HtmlEncode(strName) + "," + GetGreeting() + " [<a href=\"/user/logout.aspx?url=/t/\">退出</a>]";
             lblName.Text = HttpUtility.HtmlEncode(strName);
 
             if (labQQ.Text == null && BirthDay.Text == null && lbqMSN.Text == null)
@@ -151,37 +151,37 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     //==============添加图片================
     protected string ShowIco(string id)
     {
-        string tt = tll.GetContents(id);
+        string content = tll.GetContents(id);
         string[] strarray = "[呵呵],smile.gif|[嘻嘻],tooth.gif|[哈哈],laugh.gif|[爱你],love.gif|[泪],sad.gif|[晕],dizzy.gif|[困],sleepy.gif|[汗],sweat.gif|[怒],angry.gif|[哼],hate.gif|[抓狂],crazy.gif|[蛋糕],cake.gif|[咖啡],cafe_org.gif|[伤心],unheart.gif|[下雨],rain.gif|[猪头],pig.gif|[月亮],moon.gif|[冰棍],ice.gif|[帽子],hat_org.gif|[干杯],cheer.gif|[礼花],bingo_org.gif|[微风],wind_org.gif|[雨伞],umb_org.gif|[电视机],tv_org.gif|[星],star_org.gif|[话筒],star_org.gif|[音乐],music_org.gif|[电影],movie_org.gif|[唱歌],ktv_org.gif|[房子],house_org.gif|[足球],football.gif|[阴天],dark_org.gif".Split('|');
         foreach (string s in strarray)
         {
             string[] sarray = s.Split(',');
-            string r = sarray[0].ToString().Replace("[", "\\[").Replace("]", "\\]");
-            string sr = sarray[1].ToString();
-            tt = Replace(tt, r, "<img src=\"/App_Themes/Microblog/images/" + sr + "\"  />");
+            string r = sarray[0].Replace("[", "\\[").Replace("]", "\\]");
+            string sr = sarray[1];
+            content = Replace(content, r, "<img src=\"/App_Themes/Microblog/images/" + sr + "\"  />");
             Match m = null;
             try
             {
                 Regex reg = new Regex(@"\[video\](?<protocol>https?|ftp)://(?<domain>[-A-Z0-9.]+)(?<file>/[-A-Z0-9+&@#/%=~_|!:,.;]*)?(?<parameters>\?[A-Z0-9+&@#/%=~_|!:,.;]*)?\[/video\]", RegexOptions.IgnoreCase);
-                m = reg.Match(tt);
+                m = reg.Match(content);
                 if (m.Success)
                 {
                     string v = m.Value.Replace("[video]", "").Replace("[/video]", "");
-                    string vVlu = "<br /><EMBED class=embedCL type=application/x-shockwave-flash" +
+                    string embedHtml = "<br /><EMBED class=embedCL type=application/x-shockwave-flash" +
                               " pluginspage=http://www.macromedia.com/go/getflashplayer" +
                               " src=" + v + " allowFullScreen=\"true\"" +
                               " quality=\"high\"" +
                               " width=\"360px\"" +
                               " height=\"280px\"" +
                               " FlashVars=\"vcastr_file=" + v + "\"></EMBED>";
-                    tt = tt.Replace(m.Value, vVlu);
+                    content = content.Replace(m.Value, embedHtml);
                 }
             }
             catch (ArgumentException)
             {
             }
         }
-        return tt;
+        return content;
     }
 
     protected string Replace(string content, string fromtxt, string totxt)
@@ -218,9 +218,9 @@ public partial class Microb_info_Letter : System.Web.UI.Page
             pdsContents.DataSource = dtContents.DefaultView;
             pdsContents.AllowPaging = true;
             pdsContents.PageSize = 7;
-            int mudu = dtContents.Rows.Count % pdsContents.PageSize;
+            int remainder = dtContents.Rows.Count % pdsContents.PageSize;
             int result = dtContents.Rows.Count / pdsContents.PageSize;
-            if (mudu > 0)
+            if (remainder > 0)
             {
                 result++;
             }
@@ -291,9 +291,9 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     }
     #endregion
 
-    protected string getnowkil()
+    protected string GetGreeting()
     {
-        return (((System.DateTime.Now.Hour <= 12) || (System.DateTime.Now.Hour > 0x13)) ? ((DateTime.Now.Hour < 12) && (DateTime.Now.Hour > 5)) ? "上午好" : ((DateTime.Now.Hour == 12) ? "中午好" : ((DateTime.Now.Hour < 0x17) && (System.DateTime.Now.Hour > 0x13)) ? "晚上好" : "凌晨好") : "下午好");
+        return (((System.DateTime.Now.Hour <= 12) || (System.DateTime.Now.Hour > 19)) ? ((DateTime.Now.Hour < 12) && (DateTime.Now.Hour > 5)) ? "上午好" : ((DateTime.Now.Hour == 12) ? "中午好" : ((DateTime.Now.Hour < 23) && (System.DateTime.Now.Hour > 19)) ? "晚上好" : "凌晨好") : "下午好");
     }
     protected void ibSearch_Click(object sender, ImageClickEventArgs e)
     {
@@ -302,11 +302,11 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     //取最新微博
     public string GetLastMob(string userid)
     {
-        EvreTix.Model.M_Mbtopic dtmb = tll.GetSelect_userid(DataConverter.CLng(userid));
+        EvreTix.Model.M_Mbtopic topic = tll.GetSelect_userid(DataConverter.CLng(userid));
         string strc = "";
-        if (dtmb != null && dtmb.id > 0)
+        if (topic != null && topic.id > 0)
         {
-            strc = System.Text.RegularExpressions.Regex.Replace(dtmb.Content, "<EMBED(.*?)</EMBED>", "");
+            strc = System.Text.RegularExpressions.Regex.Replace(topic.Content, "<EMBED(.*?)</EMBED>", "");
             if (strc.Length > 7)
             {
                 return strc.Substring(0, 7) + "...";
@@ -438,12 +438,12 @@ public partial class Microb_info_Letter : System.Web.UI.Page
     }
     public string GetBord(string forwordID)
     {
-        EvreTix.Model.M_Mbtopic toipc = tll.GetSelect(DataConverter.CLng(forwordID));
-        if (toipc != null && toipc.id > 0)
+        EvreTix.Model.M_Mbtopic topic = tll.GetSelect(DataConverter.CLng(forwordID));
+        if (topic != null && topic.id > 0)
         {
-            EvreTix.Model.M_UserInfo Uinfo = ull.GetUserByUserID(toipc.MbID);
-            string UserName = HttpUtility.HtmlEncode(Uinfo != null ? Uinfo.UserName : toipc.MbID.ToString());
-            return "<div style=\"border:1px solid #999;margin-left:5px;width:90%; padding:5px;\"><a href=\"/t/UserInfo/info_MyWeibo.aspx?uid=" + toipc.MbID + "\">" + UserName + "</a>：&nbsp;&nbsp;" + toipc.Content + "</div>";
+            EvreTix.Model.M_UserInfo Uinfo = ull.GetUserByUserID(topic.MbID);
+            string UserName = HttpUtility.HtmlEncode(Uinfo != null ? Uinfo.UserName : topic.MbID.ToString());
+            return "<div style=\"border:1px solid #999;margin-left:5px;width:90%; padding:5px;\"><a href=\"/t/UserInfo/info_MyWeibo.aspx?uid=" + topic.MbID + "\">" + UserName + "</a>：&nbsp;&nbsp;" + topic.Content + "</div>";
         }
         else
         {
