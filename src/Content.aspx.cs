@@ -726,7 +726,6 @@ public partial class Weibo_Content : CompressViewState, ICallbackEventHandler
     /// <returns></returns>
     public string GetLink(string Inputer, string id)
     {
-        B_Microb mll = new B_Microb();
         M_UserInfo userinfo = ull.GetUserByUserID(DataConverter.CLng(Inputer));
         string buserName = userinfo != null ? userinfo.UserName : "";
         if (mll.CheckLogin() == true)

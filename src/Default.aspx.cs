@@ -206,7 +206,7 @@ public partial class weibo_Default : CompressViewState
                 bbs_mod.UserName = mu.UserName;
                 bbs_mod.UserMoney = 0;
                 bbs_mod.UserEmail = mu.Email;
-                bbs_mod.UserPassword = mu.UserPwd; ;
+                bbs_mod.UserPassword = mu.UserPwd;
                 bbs_mod.UserRoleID = 4;
                 bbs_mod.UserRegisterTime = mu.RegTime;
                 bbs_mod.UserPostTime = System.DateTime.Now;

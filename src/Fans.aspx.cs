@@ -28,7 +28,7 @@ public partial class t_Fans : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            liSite.Text = "<a href='" + SiteConfig.SiteInfo.SiteUrl + "'>" + @SiteConfig.SiteInfo.SiteName + "首页</a>";
+            liSite.Text = "<a href='" + SiteConfig.SiteInfo.SiteUrl + "'>" + SiteConfig.SiteInfo.SiteName + "首页</a>";
             if (!ull.CheckLogin())
             {
                 Response.Redirect("Default.aspx");
@@ -209,7 +209,7 @@ public partial class t_Fans : System.Web.UI.Page
             }
             else
             {
-                PageList.InnerHtml += @"<div class='pagelist'><a href='Fans.aspx?CurrPage=1&type=" + type + "&id=" + id + "' >1</a></div>"; ;
+                PageList.InnerHtml += @"<div class='pagelist'><a href='Fans.aspx?CurrPage=1&type=" + type + "&id=" + id + "' >1</a></div>";
                 PageList.InnerHtml += @"<div class='pagesh'>...</div>";
                 for (int i = pds.CurrentPageIndex - 3; i <= pds.CurrentPageIndex + 6; i++)
                 {

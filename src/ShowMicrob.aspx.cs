@@ -328,7 +328,6 @@ public class t_ShowMicrob : System.Web.UI.Page, System.Web.SessionState.IRequire
     }
 
     public string GetLink(string userid, string id) {
-        EvreTix.BLL.B_Microb mll = new EvreTix.BLL.B_Microb();
         EvreTix.Model.M_UserInfo author = this.ull.GetUserByUserID(EvreTix.Common.DataConverter.CLng(userid));
         string user = ((author != null) ? author.UserName : "");
         if (mll.CheckLogin()) {

@@ -380,12 +380,12 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
             if (!string.IsNullOrEmpty(txt_Content.Text.Trim()))
             {
                 EvreTix.BLL.B_IPScaner ip = new EvreTix.BLL.B_IPScaner();
-                EvreTix.Model.M_Mbtopic tlc2 = new EvreTix.Model.M_Mbtopic();
+                EvreTix.Model.M_Mbtopic tlc = new EvreTix.Model.M_Mbtopic();
 
-                tlc2.ChangeIP = ip.IPLocation();
-                tlc2.ChangeTime = DateTime.Now;
-                tlc2.ClassID = 0;
-                tlc2.Comment = 0;
+                tlc.ChangeIP = ip.IPLocation();
+                tlc.ChangeTime = DateTime.Now;
+                tlc.ClassID = 0;
+                tlc.Comment = 0;
                 string txtimages = Request.Form["txtimages"].ToString();
                 string txtvideo = Request.Form["txtvidio"].ToString();
                 string txtmusics = Request.Form["txtmusic"].ToString();
@@ -420,24 +420,24 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
                 string contents = BaseClass.CheckInjection(txtde) + ls_videos + "<br />" + txtmusics;
 
 
-                tlc2.Content = contents;
-                tlc2.CreateIP = ip.IPLocation();
-                tlc2.CreateTime = DateTime.Now;
-                tlc2.Inputer = ull.GetLogin().UserName;
-                tlc2.MbID = ull.GetLogin().UserID;
+                tlc.Content = contents;
+                tlc.CreateIP = ip.IPLocation();
+                tlc.CreateTime = DateTime.Now;
+                tlc.Inputer = ull.GetLogin().UserName;
+                tlc.MbID = ull.GetLogin().UserID;
                 string[] timg = txtimages.Split('<');
                 if (timg != null && timg.Length > 0)
                 {
                     for (int i = 0; i < timg.Length; i++)
                     {
                         string yimg = Regex.Replace(timg[i], "IMG src=\"(.*?)\" (.*)", "$1");
-                        tlc2.ImgUrl = tlc2.ImgUrl + yimg + ",";
+                        tlc.ImgUrl = tlc.ImgUrl + yimg + ",";
                     }
                 }
 
-                tlc2.ParentID = 0;
+                tlc.ParentID = 0;
                 int themeid = 0;
-                string[] tt = tlc2.Content.Split('#');
+                string[] tt = tlc.Content.Split('#');
                 if (tt != null && tt.Length > 0)
                 {
                     for (int i = 0; i < tt.Length; i++)
@@ -450,9 +450,9 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
                                 DataTable ds = bmbtheme.Select_con(" where ThemeCon='" + tt[i].Trim().Replace("'", "''") + "'", "");
                                 if (ds != null && ds.Rows.Count > 0)
                                 {
-                                    tlc2.ParentID = DataConverter.CLng(ds.Rows[0]["id"]);
+                                    tlc.ParentID = DataConverter.CLng(ds.Rows[0]["id"]);
                                     themeid = DataConverter.CLng(ds.Rows[0]["id"]);
-                                    bmbtheme.GetUpdateNum(tlc2.ParentID, DataConverter.CLng(ds.Rows[0]["TopicNum"]) + 1);
+                                    bmbtheme.GetUpdateNum(tlc.ParentID, DataConverter.CLng(ds.Rows[0]["TopicNum"]) + 1);
                                 }
                                 else
                                 {
@@ -466,26 +466,26 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
                                     omod.IsUse = 0;
                                     omod.Recommon = 0;
                                     omod.TopicNum = 1;
-                                    tlc2.ParentID = bmbtheme.GetInsert(omod);
+                                    tlc.ParentID = bmbtheme.GetInsert(omod);
                                 }
                             }
                         }
                     }
                 }
 
-                tlc2.Recommend = 0;
-                tlc2.Sendto = 0;
-                tlc2.Title = "";
-                tlc2.TopicClass = 1;
-                tlc2.Elect = 0;
-                tlc2.SendType = 0;
-                tlc2.Start = 1;
+                tlc.Recommend = 0;
+                tlc.Sendto = 0;
+                tlc.Title = "";
+                tlc.TopicClass = 1;
+                tlc.Elect = 0;
+                tlc.SendType = 0;
+                tlc.Start = 1;
 
 
-                tlc2.TopicType = 0;
-                tlc2.ForwardTID = 0;
-                tlc2.ForId = 0;
-                tll.GetInsert(tlc2);
+                tlc.TopicType = 0;
+                tlc.ForwardTID = 0;
+                tlc.ForId = 0;
+                tll.GetInsert(tlc);
                 txt_Content.Text = "";
                 ull.UpadateMicrob(ull.GetLogin().UserID, System.DateTime.Now);
                 if (themeid > 0)
@@ -635,7 +635,6 @@ public partial class Microb_ThemeVBlog : System.Web.UI.Page, ICallbackEventHandl
     }
     public string GetLink(string Inputer, string id)
     {
-        B_Microb mll = new B_Microb();
         EvreTix.Model.M_UserInfo tsumod = ull.GetUserByUserID(DataConverter.CLng(Inputer));
         string tsname = tsumod != null ? tsumod.UserName : "";
         if (tll.IsUserMircobo(Inputer) == "1")

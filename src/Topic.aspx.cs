@@ -242,7 +242,7 @@ public partial class Weibo_Topic : System.Web.UI.Page
         foreach (string src in strSource.Split('|'))
         {
             string[] a = src.Split(',');
-            string n = a[0].Replace("[", "\\[").Replace("]", "\\]"); ;
+            string n = a[0].Replace("[", "\\[").Replace("]", "\\]");
             string m = a[1];
             content = Replace(content, n, "<img src=\"/App_Themes/Microblog/images/" + m + "\"  />");
 

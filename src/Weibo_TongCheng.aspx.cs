@@ -71,7 +71,7 @@ public class Weibo_TongCheng : CompressViewState,System.Web.UI.ICallbackEventHan
                 M_Microb profile = new M_Microb();
                 profile.UserId = userInfo.UserID;
                 profile.Keywords = "";
-                profile.MbAdd = ""; ;
+                profile.MbAdd = "";
                 profile.MbContent = "";
                 profile.Mbtitle = userInfo.UserName + "正在使用" + SiteConfig.SiteInfo.SiteName + "微博";
                 profile.Record = "";
